@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.IO;
+using Newtonsoft.Json;
+
+/// <summary>
+/// Reads and writes save files as JSON run through SimpleXOREncryption in both directions.
+/// </summary>
+public class JSONLoader
+{
+
+    public JSONLoader() {}
+
+    public string Load(string filePath) {
+        Debug.Log("[JL] Load");
+
+        if(File.Exists(filePath)) {
+            string jsonAsEncryptedString = File.ReadAllText(filePath);
+            // The same EncryptDecrypt call reverses itself, so the stored text must come from
+            // Save.
+            string jsonAsString = SimpleXOREncryption.EncryptorDecryptor.EncryptDecrypt(jsonAsEncryptedString);
+ 
+            return jsonAsString;
+        } else {
+            Debug.LogError("Cannot load game data!");
+            // A missing file returns null, which LoadData passes on to DeserializeObject.
+            return null;
+        }
+    }
+
+    public void Save(string filePath, string dataAsJson) {
+        Debug.Log("[JL] Save");
+        string dataAsJsonEncrypted = SimpleXOREncryption.EncryptorDecryptor.EncryptDecrypt(dataAsJson);
+        // Overwrites any existing file in one call.
+        File.WriteAllText(filePath, dataAsJsonEncrypted);
+    }
+
+    public string ToJson<T>(T data) {
+        string json = JsonConvert.SerializeObject(data);
+        return json;
+    }
+
+    public T LoadData<T>(string dataFilePath) {
+        string file = Load(dataFilePath);
+        T data = JsonConvert.DeserializeObject<T>(file);
+        return data;
+    }
+
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class ThemeUpgrades : Upgrades
+{
+
+    public ThemeUpgrades() { }
+
+    public void Upgrade(int index) {
+        if (index < upgrades.Count) {
+            Upgrade upgrade = GetUpgradeWithIndex(index);
+
+            if(IsUnlocked(upgrade)) {
+                ThemeManager.Instance().SetTheme(index);
+                GameManager.manager.player.persistentData.CurrentTheme = index;
+            } else {
+            }
+        }
+    }
+
+    public bool IsUnlocked(int _index) {
+        return IsUnlocked(GetUpgradeWithIndex(_index));
+    }
+
+    public bool IsUnlocked(Upgrade upgrade)
+    {
+        double cost = upgrade.upgradableObject.GetUpgradeCost();
+        return HasEnoughGems(cost);
+    }
+
+
+    /// <summary>
+    /// Matches on the upgrade's own index first, and falls back to list position only if none
+    /// matches.
+    /// </summary>
+    private Upgrade GetUpgradeWithIndex(int index) {
+        foreach (Upgrade upgrade in upgrades) {
+            if(upgrade.index == index) {
+                return upgrade;
+            }
+        }
+        return upgrades[index];
+    }
+
+    private bool HasEnoughGems(double cost) {
+        
+        // Strictly greater: a prestige value exactly equal to the cost still counts as locked, so
+        // cost 100 needs more than 100.
+        return GameManager.manager.prestigeManager.GetPrestigeValue() > cost;
+    }
+}
