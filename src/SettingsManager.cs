@@ -1,4 +1,3 @@
-using PlayerData;
 using System.Collections.Generic;
 
 public class SettingsManager {
