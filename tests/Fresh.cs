@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,8 +9,12 @@ using Xunit;
 /// <summary>A fresh engine and an empty save folder for each test.</summary>
 static class Fresh
 {
+    public static readonly List<string> Log = new List<string>();
+
     public static string Data()
     {
+        Log.Clear();
+        UnityEngine.Debug.output = Log.Add;
         PlayerLoop.Reset();
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Path.GetRandomFileName());
         Directory.CreateDirectory(folder);
@@ -26,6 +31,14 @@ static class Fresh
         manager.loadingText = new GameObject("Loading").AddComponent<Text>();
         go.SetActive(true);
         return manager;
+    }
+
+    /// <summary>Starts the game in the scene the host builds, past loading and the intro.</summary>
+    public static GameManager Game(float seconds = 15)
+    {
+        GameManager game = Scene.Build();
+        PlayerLoop.Run(seconds);
+        return game;
     }
 
     public static UpgradeManager Upgrades()

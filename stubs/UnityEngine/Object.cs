@@ -103,6 +103,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component && !(pair.Key is Transform)) CopyFields(pair.Key, pair.Value, map);
             }
+            copy.name = source.name + "(Clone)";
             copy.transform.SetParent(parent, false);
             if (place)
             {

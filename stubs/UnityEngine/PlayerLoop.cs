@@ -104,23 +104,6 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The object at a hierarchy path (names joined by '/'), or with a unique name.</summary>
-        public static GameObject Find(string path)
-        {
-            GameObject[] all = Objects.ToArray();
-            GameObject byPath = all.FirstOrDefault(o => PathOf(o) == path || PathOf(o).EndsWith("/" + path));
-            if (byPath != null) return byPath;
-            GameObject[] named = all.Where(o => o.name == path).ToArray();
-            return named.Length == 1 ? named[0] : named.FirstOrDefault(o => o.activeInHierarchy);
-        }
-
-        public static string PathOf(GameObject go)
-        {
-            string path = go.name;
-            for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
-            return path;
-        }
-
         /// <summary>Destroys every object and clears the loop, for a fresh scene.</summary>
         public static void Reset()
         {
