@@ -1,0 +1,31 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class LocalizationTests
+{
+    static string Text(string path)
+    {
+        return Commands.Find(path).GetComponent<Text>().text;
+    }
+
+    [Fact]
+    public void MenuTabsAndPowerUpRowsShowTheirEnglishTextsAndOnlyTheAdRowIsTheAdRow()
+    {
+        Fresh.Data();
+        Fresh.Game();
+        string tabs = "Panel Menu Container/Panel Buttons/Button ";
+        Assert.Equal(new[] { "Spawners", "Stages", "Upgrades", "Themes" },
+            new[] { "Zero", "One", "Two", "Three" }.Select(tab => Text(tabs + tab + "/Text")));
+
+        Commands.Click("Canvas/Panel UI/Button Powerups");
+        string row = "Panel Gems/Panel View/Viewport/Content/Row(Clone)";
+        string[] titles = Enumerable.Range(0, 5).Select(i => Text(row + "/Button Container/Panel Stats/Text Title#" + i)).ToArray();
+        string[] costs = Enumerable.Range(0, 5).Select(i => Text(row + "/Button Container/Panel Cost/Text Cost#" + i)).ToArray();
+        Assert.Equal(new[] { "Free Gems", "Double Income", "Fast Spawners", "Low Gravity", "No Random Breaks" }, titles);
+        Assert.Equal("Free", costs[0]);
+        Assert.Equal(new[] { "100", "100", "100", "100" }, costs.Skip(1));
+        Assert.Equal("+100", Text(row + "/Button Container/Panel Additional Stats/Text Bonus#0"));
+    }
+}
