@@ -625,6 +625,7 @@ public class MenuManager : MonoBehaviour {
    /// </summary>
    void CheckUpgradesAvailable() {
       bool anyUpgradesAvailable;
+      UpgradeManager.Instance().CheckUpgradesAvailable();
 
       // The keys are copied, because assigning through the indexer while enumerating the
       // dictionary's Keys would invalidate the enumerator.
