@@ -133,7 +133,8 @@ public static class Scene
         game.bm.splatterPanel = Go("Splatters");
         game.tm.taps = Go("Taps");
         game.introManager.levelIntroTransform = Go("Intro").transform;
-        Get<BlockageManager>("Managers/BlockageManager").blockagePanel = Go("Blockages");
+        game.blockageManager = Get<BlockageManager>("Managers/BlockageManager");
+        game.blockageManager.blockagePanel = Go("Blockages");
         return game;
     }
 
@@ -282,6 +283,8 @@ public static class Scene
         IndicatorsManager indicators = Get<IndicatorsManager>("Managers/IndicatorsManager");
         indicators.upArrow = Go("Canvas/Panel UI/Arrow Up", typeof(Image));
         indicators.downArrow = Go("Canvas/Panel UI/Arrow Down", typeof(Image));
+        indicators.upArrow.SetActive(false);
+        indicators.downArrow.SetActive(false);
 
         foreach (string hidden in new[] { "Panel Main Menu", "Panel Gems", "Panel Away Earnings", "Panel Money Ball", "Panel Rate", "Panel Worlds",
             "Panel Prestige", "Panel Prestige Confirmation", "Panel Reward Gems", "Panel Consent", "Panel Tutorial" })

@@ -340,6 +340,7 @@ public class GameManager : MonoBehaviour
 
         SetLoadingText("Balls...");
         bm.Setup();
+        StartCoroutine(DelayedBlockageSetup());
     }
 
     private void UpdateAppVersion()
@@ -357,6 +358,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator DelayedBlockageSetup() {
         yield return new WaitForSeconds(0.1f);
+        blockageManager.Setup();
     }
 
     IEnumerator DelayedSetup() {
@@ -535,6 +537,7 @@ public class GameManager : MonoBehaviour
     {
         currency.Save();
         bm.SaveBallDataSimple();
+        blockageManager.SaveBlockages();
         // The per-ball list is emptied before writing, so saved data carries no BallsData entries.
         if (player.data.BallsData.Count > 0) {
             player.data.BallsData = new System.Collections.Generic.List<BallSaveData>();
@@ -552,6 +555,7 @@ public class GameManager : MonoBehaviour
         print("[GM] Saving");
         currency.Save();
         bm.SaveBallDataSimple();
+        blockageManager.SaveBlockages();
         if (player.data.BallsData.Count > 0) {
             player.data.BallsData = new System.Collections.Generic.List<BallSaveData>();
         }

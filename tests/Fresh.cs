@@ -41,6 +41,14 @@ static class Fresh
         return game;
     }
 
+    /// <summary>Quits the running game (it saves) and starts it again on the same save.</summary>
+    public static GameManager Restart(float seconds = 15)
+    {
+        PlayerLoop.SendApplicationQuit();
+        PlayerLoop.Reset();
+        return Game(seconds);
+    }
+
     public static UpgradeManager Upgrades()
     {
         UpgradeManager upgrades = new GameObject("UpgradeManager").AddComponent<UpgradeManager>();
