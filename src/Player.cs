@@ -100,7 +100,7 @@ public class Player
         if (File.Exists(filePath))
         {
             DateTime backupLastWriteTime = File.GetLastWriteTime(filePath);
-            if ((backupLastWriteTime - DateTime.Now).TotalSeconds > saveBackupDelay.TotalSeconds)
+            if ((DateTime.Now - backupLastWriteTime).TotalSeconds > saveBackupDelay.TotalSeconds)
             {
                 return true;
             }
@@ -265,7 +265,6 @@ public class Player
         Debug.Log("[Player] SetPersistentDataDefaultsError");
         GameManager.manager.SetLoadingText("Persistent Data: Load Failed - Default");
         SetPersistentDefaults();
-        SavePersistentPlayerData();
         persistentData.Gems = 4096;
         persistentData.GemsLifetime = 4096;
     }
@@ -378,6 +377,7 @@ public class Player
                     {
                         SetPlayerDataDefaultsError();
                     }
+                    data.LoadData(playerDataPlaceholder);
                 }
                 else
                 {
@@ -451,6 +451,7 @@ public class Player
                     {
                         SetPersistentDataDefaultsError();
                     }
+                    persistentData.LoadData(persistentPlayerDataPlaceholder);
                 }
                 else
                 {

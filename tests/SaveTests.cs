@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class SaveTests
@@ -31,5 +33,51 @@ public class SaveTests
         fromBinary.Load();
         Assert.Equal(1234.5, fromBinary.data.CurrencyDouble);
         Assert.Equal(77, fromBinary.persistentData.Gems);
+    }
+
+    [Fact]
+    public void ADamagedSaveIsReadFromItsBackupAndBothDamagedStartOnDefaults()
+    {
+        string folder = Fresh.Data();
+        Player player = Fresh.Manager().player;
+        player.data.CurrencyDouble = 500;
+        player.persistentData.Gems = 9;
+        player.Save();
+        File.WriteAllText(Path.Combine(folder, "data_0.json"), "damaged");
+        File.WriteAllText(Path.Combine(folder, "data_persistentData.json"), "damaged");
+
+        Player loaded = new Player();
+        loaded.Load();
+        Assert.Equal(500, loaded.data.CurrencyDouble);
+        Assert.Equal(9, loaded.persistentData.Gems);
+
+        foreach (string file in Directory.GetFiles(folder, "*.json")) File.WriteAllText(file, "damaged");
+        PlayerLoop.Reset();
+        GameManager game = Fresh.Game();
+        Assert.True(game.start);
+        Assert.Equal(10, game.currency.GetDouble());
+        Assert.Equal(4096, game.player.persistentData.Gems);
+    }
+
+    [Fact]
+    public void TheBackupIsRewrittenOnceItIsOverADayOld()
+    {
+        string folder = Fresh.Data();
+        Player player = Fresh.Manager().player;
+        player.Save();
+        string backup = Path.Combine(folder, "data_backup_0.json");
+        File.SetLastWriteTime(backup, DateTime.Now.AddHours(-2));
+        player.data.CurrencyDouble = 700;
+        player.Save();
+        Assert.True(File.GetLastWriteTime(backup) < DateTime.Now.AddHours(-1));
+
+        File.SetLastWriteTime(backup, DateTime.Now.AddDays(-2));
+        player.Save();
+        Assert.True(File.GetLastWriteTime(backup) > DateTime.Now.AddHours(-1));
+        File.Delete(Path.Combine(folder, "data_0.json"));
+        File.Copy(backup, Path.Combine(folder, "data_0.json"));
+        Player loaded = new Player();
+        loaded.Load();
+        Assert.Equal(700, loaded.data.CurrencyDouble);
     }
 }
