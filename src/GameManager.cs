@@ -240,6 +240,7 @@ public class GameManager : MonoBehaviour
             UpdateTimeLastCollected();
             Save();
         }
+        notify.ScheduleNotifications();
     }
     private void HandleApplicationResumed() {
         Debug.Log("[GameManager] OnApplicationPause (false) ... loading if necessary.");

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.iOS;
 
 public class Notifications
 {
@@ -7,6 +8,11 @@ public class Notifications
 
     public void SetNotification(string message, double delayTime, int badgeNumber = 1)
     {
+        LocalNotification notification = new LocalNotification();
+        notification.fireDate = System.DateTime.Now.AddDays(delayTime);
+        notification.alertBody = message;
+        notification.applicationIconBadgeNumber = badgeNumber;
+        NotificationServices.ScheduleLocalNotification(notification);
     }
 
     public void ScheduleNotifications()
@@ -25,16 +31,20 @@ public class Notifications
 
     public void ResetNotifications()
     {
+        NotificationServices.ClearLocalNotifications();
+        NotificationServices.CancelAllLocalNotifications();
     }
 
     public void NotificationStatus()
     {
-
+        NotificationType enabled = NotificationServices.enabledNotificationTypes;
+        Debug.Log("[Notifications] Enabled: " + enabled);
+        GameManager.manager.LogFBEvent(FBEvent.Notifications, "notifications", enabled.ToString(), (enabled != NotificationType.None).ToString());
     }
 
     public void RegisterForNotifications()
     {
-
+        NotificationServices.RegisterForNotifications(NotificationType.Alert | NotificationType.Badge | NotificationType.Sound);
     }
 
     public void Setup()
