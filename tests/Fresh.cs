@@ -49,6 +49,14 @@ static class Fresh
         return Game(seconds);
     }
 
+    /// <summary>Opens the menu, buys the first spawner's first rank and closes the menu.</summary>
+    public static void BuyFirstSpawner()
+    {
+        Commands.Click("Canvas/Panel UI/Button Menu");
+        Commands.Click("Spawner Row(Clone)/Button Container/Panel Cost 1");
+        Commands.Click("Canvas/Panel UI/Button Menu");
+    }
+
     public static UpgradeManager Upgrades()
     {
         UpgradeManager upgrades = new GameObject("UpgradeManager").AddComponent<UpgradeManager>();

@@ -12,10 +12,21 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
+        RigidbodyType2D _bodyType = RigidbodyType2D.Dynamic;
         public Vector2 velocity;
         public float gravityScale = 1f;
         public float mass = 1f;
+
+        // A static body stands still.
+        public RigidbodyType2D bodyType
+        {
+            get { return _bodyType; }
+            set
+            {
+                _bodyType = value;
+                if (value == RigidbodyType2D.Static) velocity = Vector2.zero;
+            }
+        }
 
         // Applied as force over one physics step.
         public void AddForce(Vector2 force)
