@@ -50,6 +50,7 @@ public class LevelUpgrades : Upgrades
                      if(upgrade.upgradableObject.rank == 1)
                      {
                         LevelUpgradeManager.Instance().PurchaseLevel(GameManager.manager.levelManager.levelsPanel.transform.GetChild(index).GetComponent<LevelController>());
+                        GameManager.manager.levelManager.GetLevel(index).GetComponent<LevelController>().UpdateBallValue(upgrade.upgradableObject.GetWorthLevel());
                         AnalyticsManager.Instance().LevelUpgraded(index, 1, true);
                      }
                      else

@@ -1,4 +1,6 @@
+using System;
 using System.Globalization;
+using UnityEngine;
 using Xunit;
 
 public class RulesTests
@@ -42,5 +44,40 @@ public class RulesTests
         Assert.True(theme.HasMoreRanks());
         interval.rank = 100;
         Assert.False(interval.HasMoreRanks());
+    }
+
+    [Fact]
+    public void EachOpenStagePaysItsMultiplierAndOnlyTheLastOpenStageKillsWhileBreaksAreOff()
+    {
+        Fresh.Data();
+        GameManager game = Fresh.Game();
+        game.currency.Add(5000, true);
+        UpgradeManager.Instance().levelUpgrades.Upgrade(1);
+        game.player.data.Timers["powerupChanceDestroy"] = DateTime.Now.AddMinutes(5);
+        double before = game.currency.GetDouble();
+        Commands.Tap(540, 960);
+        BallController ball = Commands.Find("Balls").GetComponentInChildren<BallController>();
+        PlayerLoop.Run(12);
+        // Worth 10 at stage 0 (1 + 1/25 + 0.01) and at stage 1 (0.2 + 1/25).
+        Assert.Equal(10 * 1.05 + 10 * 0.24, game.currency.GetDouble() - before, 3);
+        Assert.False(ball.gameObject.activeSelf);
+        Assert.Equal(3.01f, new UpgradableObject(UpgradeType.level, "Stage", 0, 50, 30, 2f, 5f, 1.01f, 1f, 20f).GetWorthLevel(), 3);
+    }
+
+    [Fact]
+    public void TheTapCircleReachesTwiceItsSizeBeyondTheBallsEdge()
+    {
+        Fresh.Data();
+        GameManager game = Fresh.Game();
+        BallSpawnerController spawner = SpawnManager.Instance().GetSpawner(0);
+        Vector3 at = new Vector3(0, -10, 0);
+        // Tap size 0.1 reaches 0.2, and a ball's radius is 0.75.
+        spawner.SpawnAtPos(at + new Vector3(0.9f, 0, 0));
+        spawner.SpawnAtPos(at + new Vector3(-1.0f, 0, 0));
+        BallController[] balls = Commands.Find("Balls").GetComponentsInChildren<BallController>();
+        Vector3 screen = Camera.main.WorldToScreenPoint(at);
+        Commands.Tap(screen.x, screen.y);
+        Assert.False(Array.Find(balls, b => b.transform.position.x > 0).IsAlive());
+        Assert.True(Array.Find(balls, b => b.transform.position.x < 0).IsAlive());
     }
 }
