@@ -80,4 +80,17 @@ public class RulesTests
         Assert.False(Array.Find(balls, b => b.transform.position.x > 0).IsAlive());
         Assert.True(Array.Find(balls, b => b.transform.position.x < 0).IsAlive());
     }
+
+    [Fact]
+    public void AwayEarningsStopAtTheOfflineTimeCap()
+    {
+        Fresh.Data();
+        GameManager game = Fresh.Game();
+        game.player.data.CurrencyRateDouble = 2;
+        // Offline time rank 0 caps at 2^6 = 64 minutes; the offline rate is 2%.
+        game.currency.collectionManager.CalcEarnings(TimeSpan.FromHours(3));
+        double before = game.currency.GetDouble();
+        game.currency.collectionManager.Collect(false);
+        Assert.Equal(2 * 0.02 * 60 * 64, game.currency.GetDouble() - before, 3);
+    }
 }
