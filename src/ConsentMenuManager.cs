@@ -201,7 +201,7 @@ public class ConsentMenuManager : MonoBehaviour {
     menu.second.toggle_right_title_text.text = "Analytics";
     menu.second.toggle_right_body_text.text = "Appsflyer\nUnity\n";
 
-    menu.second.button_left.GetComponentInChildren<Text>().text = "Cancel";
+    menu.second.button_left.GetComponentInChildren<Text>(true).text = "Cancel";
     menu.second.button_left.onClick.RemoveAllListeners();
     menu.second.button_left.onClick.AddListener(CancelButton);
     menu.second.button_right.GetComponentInChildren<Text>().text = "Agree & Play";

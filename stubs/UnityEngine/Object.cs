@@ -317,8 +317,14 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            T[] all = GetComponentsInChildren<T>();
-            return all.Length > 0 ? all[0] : default(T);
+            return GetComponentInChildren<T>(false);
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            List<T> result = new List<T>();
+            Collect(this, result, includeInactive);
+            return result.Count > 0 ? result[0] : default(T);
         }
 
         public T GetComponentInParent<T>()
@@ -335,18 +341,18 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             List<T> result = new List<T>();
-            Collect(this, result);
+            Collect(this, result, false);
             return result.ToArray();
         }
 
-        static void Collect<T>(GameObject go, List<T> result)
+        static void Collect<T>(GameObject go, List<T> result, bool includeInactive)
         {
-            if (!go.activeSelfValue || go.destroyed) return;
+            if ((!go.activeSelfValue && !includeInactive) || go.destroyed) return;
             foreach (Component c in go.components)
             {
                 if (c is T) result.Add((T)(object)c);
             }
-            foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, result);
+            foreach (Transform child in go.transform.children.ToArray()) Collect(child.gameObject, result, includeInactive);
         }
     }
 
@@ -383,6 +389,11 @@ namespace UnityEngine
         public T GetComponentInChildren<T>()
         {
             return gameObjectValue.GetComponentInChildren<T>();
+        }
+
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return gameObjectValue.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>()

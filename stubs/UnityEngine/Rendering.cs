@@ -90,6 +90,13 @@ namespace UnityEngine
 
     public class CanvasGroup : Behaviour
     {
-        public float alpha = 1f;
+        float _alpha = 1f;
+
+        // Kept within 0 and 1.
+        public float alpha
+        {
+            get { return _alpha; }
+            set { _alpha = Mathf.Clamp(value, 0f, 1f); }
+        }
     }
 }
