@@ -153,4 +153,35 @@ public class LifecycleTests
         Assert.Contains("[GameManager] New version available... reloading", Fresh.Log);
         Assert.Equal("1.5.9", game.player.persistentData.AppVersion);
     }
+
+    [Fact]
+    public void FacebookAndAppsFlyerStartAndUpgradesAdsAndRatingLogEvents()
+    {
+        Fresh.Data();
+        Facebook.Unity.FB.events.Clear();
+        AppsFlyer.calls.Clear();
+        GameManager game = Fresh.Game();
+        Assert.Contains("init <APPSFLYER_DEV_KEY>", AppsFlyer.calls);
+        Assert.Contains("ActivateApp", Facebook.Unity.FB.events);
+        Fresh.BuyFirstSpawner();
+        Assert.Contains(Facebook.Unity.FB.events, e => e.StartsWith("Spawner Unlocked fb_content_id=world_0_spawner_unlocked_0_1"));
+        game.adsManager.ShowRewardedVideo(RewardType.gems);
+        Assert.Contains(Facebook.Unity.FB.events, e => e.StartsWith("WatchedAd"));
+        game.currency.Add(200000, true);
+        Assert.Contains(Facebook.Unity.FB.events, e => e.StartsWith("fb_mobile_rate fb_content_id=asked"));
+    }
+
+    [Fact]
+    public void TheSavedSoundSettingsApplyToTheAudioAtStart()
+    {
+        Fresh.Data();
+        GameManager game = Fresh.Game();
+        game.audioManager.PlaySound(Sound.coin);
+        Assert.True(game.audioManager.coin.isPlaying);
+
+        game.player.persistentData.Settings["sfx"] = false;
+        game = Fresh.Restart();
+        game.audioManager.PlaySound(Sound.coin);
+        Assert.False(game.audioManager.coin.isPlaying);
+    }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -79,5 +80,19 @@ public class SaveTests
         Player loaded = new Player();
         loaded.Load();
         Assert.Equal(700, loaded.data.CurrencyDouble);
+    }
+
+    [Fact]
+    public void EachWorldSavesToItsOwnFiles()
+    {
+        string folder = Fresh.Data();
+        Player player = Fresh.Manager().player;
+        player.Save();
+        player.persistentData.CurrentWorld = 1;
+        player.Save();
+        Assert.Equal(new[] { "data_0.json", "data_1.json", "data_backup_0.json", "data_backup_1.json",
+                "data_backup_persistentData.json", "data_persistentData.json",
+                "wf_playerInfo.dat", "wf_playerInfo_1.dat", "wf_playerInfo_persistentData.dat" },
+            Array.ConvertAll(Directory.GetFiles(folder), Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
     }
 }
