@@ -57,6 +57,12 @@ static class Fresh
         Commands.Click("Canvas/Panel UI/Button Menu");
     }
 
+    /// <summary>The text of the Text at that path (as Commands.Find takes it).</summary>
+    public static string Text(string path)
+    {
+        return Commands.Find(path).GetComponent<Text>().text;
+    }
+
     public static UpgradeManager Upgrades()
     {
         UpgradeManager upgrades = new GameObject("UpgradeManager").AddComponent<UpgradeManager>();

@@ -9,11 +9,6 @@ public class GemsTests
 {
     const string Row = "Panel Gems/Panel View/Viewport/Content/Row(Clone)/Button Container/";
 
-    static string Text(string path)
-    {
-        return Commands.Find(path).GetComponent<Text>().text;
-    }
-
     static GameManager OpenGems(int gems)
     {
         Fresh.Data();
@@ -28,22 +23,22 @@ public class GemsTests
     public void FreeGemsComeFirstThenAVideoAndTheRewardPanelCreditsThem()
     {
         GameManager game = OpenGems(0);
-        Assert.Equal("Free", Text(Row + "Panel Cost/Text Cost#0"));
+        Assert.Equal("Free", Fresh.Text(Row + "Panel Cost/Text Cost#0"));
         Commands.Click(Row + "Panel Cost#0");
-        Assert.Equal("100", Text("Panel Reward Gems/Panel View/Text Sub 2"));
+        Assert.Equal("100", Fresh.Text("Panel Reward Gems/Panel View/Text Sub 2"));
         Commands.Click("Panel Reward Gems/Panel View/Button Collect");
         PlayerLoop.Run(1.5f);
         Assert.Equal(100, game.gemsManager.Get());
-        Assert.Equal("100", Text("Text Panel Gems/Text Gems"));
+        Assert.Equal("100", Fresh.Text("Text Panel Gems/Text Gems"));
 
         // Past 300 lifetime gems, and within 480 minutes of the last free ones, a video pays.
         game.player.persistentData.GemsLifetime = 300;
         Commands.Click("Panel Gems/Panel View/Button Close");
         PlayerLoop.Run(0.5f);
         Commands.Click("Canvas/Panel UI/Button Powerups");
-        Assert.Equal("Loading...", Text(Row + "Panel Cost/Text Cost#0"));
+        Assert.Equal("Loading...", Fresh.Text(Row + "Panel Cost/Text Cost#0"));
         PlayerLoop.Run(2.5f);
-        Assert.Equal("Watch", Text(Row + "Panel Cost/Text Cost#0"));
+        Assert.Equal("Watch", Fresh.Text(Row + "Panel Cost/Text Cost#0"));
         Commands.Click(Row + "Panel Cost#0");
         PlayerLoop.Run(0.5f);
         Assert.Contains(Fresh.Log, l => l.StartsWith("[GM] RewardedAdWatched: gems"));
@@ -64,8 +59,8 @@ public class GemsTests
         Assert.Equal(0.75f, powerups.GetSpeedSpawnersModifier());
         Assert.Equal(0.9f, powerups.GetGravityModifier());
         Assert.Equal(0f, powerups.GetChanceDestroyModifier());
-        Assert.Equal("01:59:59", Text(Row + "Panel Additional Stats/Text Bonus#1"));
-        Assert.Equal("4:59", Text(Row + "Panel Additional Stats/Text Bonus#2"));
+        Assert.Equal("01:59:59", Fresh.Text(Row + "Panel Additional Stats/Text Bonus#1"));
+        Assert.Equal("4:59", Fresh.Text(Row + "Panel Additional Stats/Text Bonus#2"));
         // Too few gems: nothing is bought.
         Assert.False(Commands.Click(Row + "Panel Cost#2"));
         Assert.Equal(50, game.gemsManager.Get());
@@ -77,7 +72,7 @@ public class GemsTests
         Thread.Sleep(1100);
         PlayerLoop.Step();
         Assert.Equal(1f, PowerupManager.Instance().GetGravityModifier());
-        Assert.Equal("0s", Text(Row + "Panel Additional Stats/Text Bonus#3"));
+        Assert.Equal("0s", Fresh.Text(Row + "Panel Additional Stats/Text Bonus#3"));
     }
 
     [Fact]
@@ -105,7 +100,7 @@ public class GemsTests
         Commands.Tap(screen.x, screen.y);
         Assert.True(MoneyBallPanelManager.Instance().IsActive);
         // 10 a second for 300 s, a tenth of it.
-        Assert.Equal("300", Text("Panel Money Ball/Panel View/Panel Content/Text Sub 2"));
+        Assert.Equal("300", Fresh.Text("Panel Money Ball/Panel View/Panel Content/Text Sub 2"));
         double before = game.currency.GetDouble();
         Commands.Click("Panel Money Ball/Panel View/Panel Content/Panel Buttons/Button Collect");
         Assert.Equal(before + 300, game.currency.GetDouble(), 3);
@@ -115,8 +110,8 @@ public class GemsTests
         game.bm.SpawnBall(at, spawner.sprite, spawner.color, spawner.SplatterColor, 10, 0, true);
         Commands.Tap(screen.x, screen.y);
         PlayerLoop.Run(0.5f);
-        Assert.Equal("Watch", Text("Button Watch/Text"));
-        double shown = double.Parse(Text("Panel Money Ball/Panel View/Panel Content/Text Sub 2"));
+        Assert.Equal("Watch", Fresh.Text("Button Watch/Text"));
+        double shown = double.Parse(Fresh.Text("Panel Money Ball/Panel View/Panel Content/Text Sub 2"));
         before = game.currency.GetDouble();
         Commands.Click("Button Watch");
         PlayerLoop.Run(0.5f);

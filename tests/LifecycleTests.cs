@@ -26,11 +26,6 @@ public class LifecycleTests
         Assert.Empty(NotificationServices.scheduledLocalNotifications);
     }
 
-    static string Text(string path)
-    {
-        return Commands.Find(path).GetComponent<Text>().text;
-    }
-
     [Fact]
     public void StartUpShowsTheHudOnAFreshSaveAndOnAnExistingOne()
     {
@@ -39,16 +34,16 @@ public class LifecycleTests
         Assert.False(Commands.Find("Canvas/Panel Overlay").activeSelf);
         Assert.Equal(1f, Commands.Find("Canvas/Panel UI").GetComponent<CanvasGroup>().alpha);
         Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
-        Assert.Equal("10", Text("Text Panel Currency/Text Currency"));
-        Assert.Equal("(0/s)", Text("Text Panel Currency Rate/Text Currency Rate"));
+        Assert.Equal("10", Fresh.Text("Text Panel Currency/Text Currency"));
+        Assert.Equal("(0/s)", Fresh.Text("Text Panel Currency Rate/Text Currency Rate"));
 
         game.currency.Add(1224, true);
         game.player.persistentData.Gems = 30;
         game.player.data.PrestigeValue = 3;
         game = Fresh.Restart();
-        Assert.Equal("1,234", Text("Text Panel Currency/Text Currency"));
-        Assert.Equal("30", Text("Text Panel Gems/Text Gems"));
-        Assert.Equal("3", Text("Text Panel Prestige Value/Text Prestige Value"));
+        Assert.Equal("1,234", Fresh.Text("Text Panel Currency/Text Currency"));
+        Assert.Equal("30", Fresh.Text("Text Panel Gems/Text Gems"));
+        Assert.Equal("3", Fresh.Text("Text Panel Prestige Value/Text Prestige Value"));
         Assert.True(game.start);
     }
 

@@ -7,11 +7,6 @@ using Xunit;
 
 public class LocalizationTests
 {
-    static string Text(string path)
-    {
-        return Commands.Find(path).GetComponent<Text>().text;
-    }
-
     [Fact]
     public void MenuTabsAndPowerUpRowsShowTheirEnglishTextsAndOnlyTheAdRowIsTheAdRow()
     {
@@ -19,16 +14,16 @@ public class LocalizationTests
         Fresh.Game();
         string tabs = "Panel Menu Container/Panel Buttons/Button ";
         Assert.Equal(new[] { "Spawners", "Stages", "Upgrades", "Themes" },
-            new[] { "Zero", "One", "Two", "Three" }.Select(tab => Text(tabs + tab + "/Text")));
+            new[] { "Zero", "One", "Two", "Three" }.Select(tab => Fresh.Text(tabs + tab + "/Text")));
 
         Commands.Click("Canvas/Panel UI/Button Powerups");
         string row = "Panel Gems/Panel View/Viewport/Content/Row(Clone)";
-        string[] titles = Enumerable.Range(0, 5).Select(i => Text(row + "/Button Container/Panel Stats/Text Title#" + i)).ToArray();
-        string[] costs = Enumerable.Range(0, 5).Select(i => Text(row + "/Button Container/Panel Cost/Text Cost#" + i)).ToArray();
+        string[] titles = Enumerable.Range(0, 5).Select(i => Fresh.Text(row + "/Button Container/Panel Stats/Text Title#" + i)).ToArray();
+        string[] costs = Enumerable.Range(0, 5).Select(i => Fresh.Text(row + "/Button Container/Panel Cost/Text Cost#" + i)).ToArray();
         Assert.Equal(new[] { "Free Gems", "Double Income", "Fast Spawners", "Low Gravity", "No Random Breaks" }, titles);
         Assert.Equal("Free", costs[0]);
         Assert.Equal(new[] { "100", "100", "100", "100" }, costs.Skip(1));
-        Assert.Equal("+100", Text(row + "/Button Container/Panel Additional Stats/Text Bonus#0"));
+        Assert.Equal("+100", Fresh.Text(row + "/Button Container/Panel Additional Stats/Text Bonus#0"));
     }
 
     [Fact]
@@ -51,7 +46,7 @@ public class LocalizationTests
             Fresh.Game();
             string tabs = "Panel Menu Container/Panel Buttons/Button ";
             Assert.Equal(new[] { "Erzeuger", "Stages", "Verbesserungen, mehr", "text_not_found" },
-                new[] { "Zero", "One", "Two", "Three" }.Select(tab => Text(tabs + tab + "/Text")));
+                new[] { "Zero", "One", "Two", "Three" }.Select(tab => Fresh.Text(tabs + tab + "/Text")));
         }
         finally
         {

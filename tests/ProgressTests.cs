@@ -6,11 +6,6 @@ using Xunit;
 
 public class ProgressTests
 {
-    static string Text(string path)
-    {
-        return Commands.Find(path).GetComponent<Text>().text;
-    }
-
     [Fact]
     public void PrestigeTradesSessionCurrencyForPointsAndRestartsTheRun()
     {
@@ -21,7 +16,7 @@ public class ProgressTests
         game.currency.Add(Math.Pow(2, 20) - game.currency.GetCurrencySession(), true);
         Commands.Click("Panel Rate/Panel View/Button Close");
         Commands.Click("Canvas/Panel UI/Button Prestige");
-        Assert.Equal("+ 2", Text("Panel Prestige/Panel View/Text Points New"));
+        Assert.Equal("+ 2", Fresh.Text("Panel Prestige/Panel View/Text Points New"));
         Commands.Click("Panel Prestige/Panel View/Panel Buttons/Button Collect");
         Commands.Click("Panel Prestige Confirmation/Panel View/Panel Buttons/Button Collect");
         PlayerLoop.Run(3);
@@ -30,7 +25,7 @@ public class ProgressTests
         Assert.Equal(0, UpgradeManager.Instance().spawnerUpgrades.Get(0).upgradableObject.rank);
         // Each point adds 2% to the revenue multiplier.
         Assert.Equal(1.04, game.GetRevenueMultiplier(), 6);
-        Assert.Equal("2", Text("Text Panel Prestige Value/Text Prestige Value"));
+        Assert.Equal("2", Fresh.Text("Text Panel Prestige Value/Text Prestige Value"));
 
         game = Fresh.Restart();
         Assert.Equal(2, game.player.data.PrestigeValue);
@@ -48,8 +43,8 @@ public class ProgressTests
         game = Fresh.Game();
         // 2 a second at the 2% offline rate for 10 minutes.
         Assert.True(game.uiManager.menus.awayEarnings.IsActiveMenu);
-        Assert.Equal("24", Text("Button Collect/Text"));
-        Assert.Equal("48", Text("Button Collectx2/Text"));
+        Assert.Equal("24", Fresh.Text("Button Collect/Text"));
+        Assert.Equal("48", Fresh.Text("Button Collectx2/Text"));
         Assert.False(Commands.Click("Button Collectx2"));
         Assert.True(Commands.Click("Button Collect"));
         Assert.Equal(34, game.currency.GetDouble(), 1);

@@ -9,11 +9,6 @@ public class UpgradeTests
     const string Misc = "Panel Misc/Viewport/Content/Row(Clone)/Button Container/";
     const string Spawners = "Spawner Row(Clone)/Button Container/";
 
-    static string Text(string path)
-    {
-        return Commands.Find(path).GetComponent<Text>().text;
-    }
-
     static GameManager Rich(double currency)
     {
         Fresh.Data();
@@ -53,15 +48,15 @@ public class UpgradeTests
         Commands.Click(Spawners + "Panel Cost 1");
         // 8 for the first rank, 8 x 1.8 for the second.
         Assert.Equal(1000 - 8 - 14.4, game.currency.GetDouble(), 3);
-        Assert.Equal("Rank 2", Text(Spawners + "Panel Stats/Text Rank"));
-        Assert.Equal("8", Text(Spawners + "Panel Stats/Text Title"));
+        Assert.Equal("Rank 2", Fresh.Text(Spawners + "Panel Stats/Text Rank"));
+        Assert.Equal("8", Fresh.Text(Spawners + "Panel Stats/Text Title"));
         BallSpawnerController spawner = SpawnManager.Instance().GetSpawner(0);
         Assert.Equal(8, spawner.GetBallWorth());
 
         Assert.True(interval.interactable);
         Commands.Click(Spawners + "Panel Cost 2");
         Assert.Equal(1000 - 8 - 14.4 - 16, game.currency.GetDouble(), 3);
-        Assert.Equal("2.91s", Text(Spawners + "Panel Stats/Text Curr Value 1"));
+        Assert.Equal("2.91s", Fresh.Text(Spawners + "Panel Stats/Text Curr Value 1"));
         Assert.Equal(2, game.player.data.UpgradeKeys["768bcbf50f0ba1a6"]);
         Assert.Equal(1, game.player.data.UpgradeKeys["768bcbf50f0ba1a6_1"]);
     }
@@ -90,7 +85,7 @@ public class UpgradeTests
         Assert.Equal(1.09f, stage0.GetBallValue(), 3);
         Assert.All(stage0.obstacles.GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("Peg")),
             peg => Assert.Equal(0.98f, peg.localScale.x, 3));
-        Assert.Equal("Rank 2", Text(Levels + "Panel Stats/Text Rank#0"));
+        Assert.Equal("Rank 2", Fresh.Text(Levels + "Panel Stats/Text Rank#0"));
     }
 
     [Fact]
@@ -104,7 +99,7 @@ public class UpgradeTests
         Assert.True(game.currency.collectionManager.GetRandomSpawnExtraBall() > 0);
         Assert.True(game.currency.collectionManager.GetRandomDoubleBallWorth() > 0);
         Assert.Equal(2, UpgradeManager.Instance().tapUpgrades.Get(UpgradeType.tapSize).upgradableObject.rank);
-        Assert.Equal("0.15u", Text(Misc + "Panel Stats/Text Curr Value#4"));
+        Assert.Equal("0.15u", Fresh.Text(Misc + "Panel Stats/Text Curr Value#4"));
 
         Commands.Click("Panel Menu Container/Button Close");
         // Past 2^17 lifetime currency the rate prompt came up; it is closed too.
@@ -140,6 +135,6 @@ public class UpgradeTests
         ColorManager colors = new ColorManager();
         colors.Setup();
         Assert.Equal(colors.GetColor(ValidColor.neon_teal), SpawnManager.Instance().GetSpawner(0).color);
-        Assert.Equal("Active", Text("Panel Themes/Viewport/Content/Row(Clone)/Button Container/Panel Cost/Text Cost#1"));
+        Assert.Equal("Active", Fresh.Text("Panel Themes/Viewport/Content/Row(Clone)/Button Container/Panel Cost/Text Cost#1"));
     }
 }

@@ -66,7 +66,7 @@ namespace UnityEngine
                 if (go.destroyed || !go.activeInHierarchy) continue;
                 foreach (Component c in go.components)
                 {
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) return c;
+                    if (type.IsInstanceOfType(c)) return c;
                 }
             }
             return null;

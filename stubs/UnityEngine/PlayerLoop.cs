@@ -41,11 +41,6 @@ namespace UnityEngine
             get { return objects.Where(o => !o.destroyed).ToArray(); }
         }
 
-        public static float Now
-        {
-            get { return (float)time; }
-        }
-
         /// <summary>Runs frames for this many seconds of game time.</summary>
         public static void Run(float seconds)
         {

@@ -87,30 +87,39 @@ namespace UnityEngine
     // The host sets the touches of each frame; touch 0 is mirrored to the mouse.
     public static class Input
     {
-        public static Touch[] touches = new Touch[0];
+        static Touch[] _touches = new Touch[0];
+        static Vector3 _mousePosition;
 
-        public static int touchCount { get { return touches.Length; } }
+        public static Touch[] touches
+        {
+            get { return _touches; }
+            set
+            {
+                _touches = value;
+                if (value.Length > 0) _mousePosition = value[0].position;
+            }
+        }
+
+        public static int touchCount { get { return _touches.Length; } }
 
         public static Vector3 mousePosition
         {
-            get { return touches.Length > 0 ? (Vector3)touches[0].position : lastPosition; }
+            get { return _mousePosition; }
         }
-
-        internal static Vector3 lastPosition;
 
         public static bool GetMouseButton(int button)
         {
-            return button == 0 && touches.Length > 0 && touches[0].phase != TouchPhase.Ended && touches[0].phase != TouchPhase.Canceled;
+            return button == 0 && _touches.Length > 0 && _touches[0].phase != TouchPhase.Ended && _touches[0].phase != TouchPhase.Canceled;
         }
 
         public static bool GetMouseButtonDown(int button)
         {
-            return button == 0 && touches.Length > 0 && touches[0].phase == TouchPhase.Began;
+            return button == 0 && _touches.Length > 0 && _touches[0].phase == TouchPhase.Began;
         }
 
         public static bool GetMouseButtonUp(int button)
         {
-            return button == 0 && touches.Length > 0 && touches[0].phase == TouchPhase.Ended;
+            return button == 0 && _touches.Length > 0 && _touches[0].phase == TouchPhase.Ended;
         }
 
         // No scroll wheel on a phone.
