@@ -66,10 +66,11 @@ public class GemsTests
         Assert.Equal(50, game.gemsManager.Get());
 
         // A timer that runs out ends its power-up.
-        game.player.data.Timers["powerupGravity"] = DateTime.Now.AddSeconds(1);
+        DateTime end = DateTime.Now.AddSeconds(2);
+        game.player.data.Timers["powerupGravity"] = end;
         Fresh.Restart(1);
         Assert.Equal(0.9f, PowerupManager.Instance().GetGravityModifier());
-        Thread.Sleep(1100);
+        Thread.Sleep(end - DateTime.Now + TimeSpan.FromMilliseconds(100));
         PlayerLoop.Step();
         Assert.Equal(1f, PowerupManager.Instance().GetGravityModifier());
         Assert.Equal("0s", Fresh.Text(Row + "Panel Additional Stats/Text Bonus#3"));
