@@ -24,7 +24,7 @@ namespace UnityEngine
         internal static double time;
         static int frameCount;
 
-        static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static readonly ConditionalWeakTable<object, object> ids = new ConditionalWeakTable<object, object>();
         static long nextId;
 
@@ -196,7 +196,7 @@ namespace UnityEngine
 
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
         {
-            string key = type.FullName + ":" + name + ":" + parameters;
+            var key = (type, name, parameters);
             MethodInfo method;
             if (!methods.TryGetValue(key, out method))
             {
