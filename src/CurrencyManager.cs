@@ -98,14 +98,8 @@ public class CurrencyManager : MonoBehaviour
     /// <param name="increase"></param>
     public void Add(double increase, bool ignore = false)
     {
-        // With ignore set, the amount is added at face value and left out of currencyGainedDouble,
-        // so it never counts toward the earning rate.
-        if (!ignore)
-        {
-            // For example, 50 earned with income active adds 100.
-            increase *= GetRevenueMultiplier();
-        }
-
+        // With ignore set, the amount is left out of currencyGainedDouble, so it never counts toward
+        // the earning rate. The revenue multiplier is already in the amount (the ball's worth).
         // Purchase lowers only currencyDouble, so session and lifetime keep every earning.
         currencyDouble += increase;
         currencySession += increase;

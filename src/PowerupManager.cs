@@ -97,14 +97,14 @@ public class PowerupManager : MonoBehaviour {
     float multiplier = 1.0f;
     float modification = 0.9f;
     DateTime endTime = GetTimeFromDictionary(PowerupType.gravity);
-    return (endTime >= DateTime.Now) ? modification : multiplier;
+    return (endTime > DateTime.Now) ? modification : multiplier;
   }
 
   public float GetChanceDestroyModifier() {
     float multiplier = 1.0f;
     float modification = 0.0f;
     DateTime endTime = GetTimeFromDictionary(PowerupType.chance_destroy);
-    return (endTime >= DateTime.Now) ? modification : multiplier;
+    return (endTime > DateTime.Now) ? modification : multiplier;
   }
 
   public AdsButton GetButton(PowerupType powerUpType) {

@@ -212,6 +212,7 @@ public class PrestigeManager : MonoBehaviour
     }
 
     void ResetGame(){
+        GameManager.manager.currency.Save();
         GameManager.manager.player.ResetForPrestige();
     }
 

@@ -53,6 +53,8 @@ public class GemsTests
         GameManager game = OpenGems(450);
         PowerupManager powerups = PowerupManager.Instance();
         Assert.Equal(1, game.currency.GetRevenueMultiplier());
+        // Not bought, gravity and "No Random Breaks" never act.
+        Assert.True(Enumerable.Range(0, 1000).All(i => powerups.GetGravityModifier() == 1f && powerups.GetChanceDestroyModifier() == 1f));
         for (int row = 1; row <= 4; row++) Commands.Click(Row + "Panel Cost#" + row);
         Assert.Equal(50, game.gemsManager.Get());
         Assert.Equal(2, game.currency.GetRevenueMultiplier());
@@ -92,6 +94,9 @@ public class GemsTests
         Fresh.Data();
         GameManager game = Fresh.Game(20);
         game.player.data.CurrencyRateDouble = 10;
+        // Double Income is in the rate the reward is taken from, and is not applied again.
+        game.player.persistentData.Gems = 100;
+        PowerupManager.Instance().TryToPurchase(PowerupType.income, 100);
         BallSpawnerController spawner = SpawnManager.Instance().GetSpawner(0);
         Vector3 at = new Vector3(0, -10, 0);
         game.bm.SpawnBall(at, spawner.sprite, spawner.color, spawner.SplatterColor, 10, 0, true);

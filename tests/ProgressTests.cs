@@ -17,9 +17,11 @@ public class ProgressTests
         Commands.Click("Panel Rate/Panel View/Button Close");
         Commands.Click("Canvas/Panel UI/Button Prestige");
         Assert.Equal("+ 2", Fresh.Text("Panel Prestige/Panel View/Text Points New"));
+        double lifetime = game.currency.GetCurrencyLifetime();
         Commands.Click("Panel Prestige/Panel View/Panel Buttons/Button Collect");
         Commands.Click("Panel Prestige Confirmation/Panel View/Panel Buttons/Button Collect");
         PlayerLoop.Run(3);
+        Assert.Equal(lifetime, game.currency.GetCurrencyLifetime());
         Assert.Equal(2, game.player.data.PrestigeValue);
         Assert.Equal(10, game.currency.GetDouble());
         Assert.Equal(0, UpgradeManager.Instance().spawnerUpgrades.Get(0).upgradableObject.rank);
