@@ -49,6 +49,9 @@ public class BlockageManager : MonoBehaviour {
 	public void Setup () { 
 
 		_maxBlockages = 3;
+		// Every load starts over from the save: the last load's blockages and generation loop go.
+		StopAllCoroutines();
+		if (_blockages != null) _blockages.ForEach(blockage => Destroy(blockage.gameObject));
 		_blockages = new List<BlockageController>();
 
 		_indicators = IndicatorsManager.Instance();
@@ -152,11 +155,9 @@ public class BlockageManager : MonoBehaviour {
 			} else if (blockage.transform.position.y < GameManager.manager.cameraController.BelowCamera) { 
 				display_down = true;
 			}			
-			// Called on every pass through the loop, so the arrows end up showing the flags
-			// gathered over all obstacles; with no obstacles it is never called.
-			_indicators.UpdateArrows(display_up, display_down);
 
 		}
+		_indicators.UpdateArrows(display_up, display_down);
 		}
 
 	}

@@ -119,6 +119,13 @@ public class CameraController : MonoBehaviour
 		scroll.CalcContentOverflow();
 	}
 
+	// The arrows to off-screen blockages follow the camera as it stands after every move.
+	void LateUpdate()
+	{
+		SetCameraBounds();
+		BlockageManager.Instance().UpdateIndicators();
+	}
+
 	public void ResetCam()
 	{
 		Vector3 pos = transform.position;

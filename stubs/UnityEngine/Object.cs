@@ -424,6 +424,11 @@ namespace UnityEngine
             return PlayerLoop.StartCoroutine(this, (IEnumerator)method.Invoke(this, null));
         }
 
+        public void StopAllCoroutines()
+        {
+            PlayerLoop.coroutines.RemoveAll(c => c.owner == (object)this);
+        }
+
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, next = PlayerLoop.time + time, rate = repeatRate });
