@@ -270,7 +270,8 @@ public static class Scene
             }
             foreach (string toggle in new[] { "Toggle Left", "Toggle Right" })
             {
-                Go(at + toggle, typeof(Toggle));
+                // A new Toggle starts on, as in the engine's UI.
+                Go(at + toggle, typeof(Toggle)).GetComponent<Toggle>().isOn = true;
                 Go(at + toggle + "/Label", typeof(Text));
             }
         }

@@ -194,6 +194,9 @@ public class MoPubMediation : MonoBehaviour
         MoPubManager.OnRewardedVideoFailedEvent += onRewardedVideoFailed;
         MoPubManager.OnRewardedVideoReceivedRewardEvent += OnRewardedVideoReceivedReward;
         MoPubManager.OnSdkInitializedEvent += OnSdkInitalized;
+        MoPubManager.OnConsentStatusChangedEvent += OnConsentStatusChanged;
+        MoPubManager.OnConsentDialogShownEvent += OnConsentDialogShown;
+        MoPubManager.OnConsentDialogFailedEvent += OnConsentDialogFailedEvent;
     }
 
     void CacheAdUnits()

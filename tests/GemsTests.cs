@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -127,20 +128,36 @@ public class GemsTests
     [Fact]
     public void AdsStartAppLovinAndMoPubAndShowMoPubsConsentDialogWhereGdprApplies()
     {
-        MoPubBase.IsGdprApplicable = true;
-        MoPubBase.ShouldShowConsentDialog = true;
+        CultureInfo culture = CultureInfo.CurrentCulture;
         try
         {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            Fresh.Data();
+            GameManager game = Fresh.Game();
+            Commands.Click("Panel First/Button Right");
+            Commands.Click("Canvas/Panel UI/Button Powerups");
+            PlayerLoop.Run(0.5f);
+            Assert.Contains("[AppLovin] InitializeSdk", Fresh.Log);
+            Assert.Contains(Fresh.Log, l => l.StartsWith("[MoPub] InitializeSdk"));
+            Assert.Single(Fresh.Log, "[MoPub] ShowConsentDialog");
+            // The stand-in's player declines; AppLovin and the save are told, and it is not asked again.
+            Assert.Contains("OnConsetStatusChangedEvent: old=Unknown new=Denied personalInfoOk=False", Fresh.Log);
+            Assert.Equal("[AppLovin] SetHasUserConsent false", Fresh.Log.Last(l => l.StartsWith("[AppLovin]")));
+            Assert.False(game.GetMopubConsent());
+            Commands.Click("Panel Gems/Panel View/Button Close");
+            PlayerLoop.Run(0.5f);
+            Commands.Click("Canvas/Panel UI/Button Powerups");
+            PlayerLoop.Run(0.5f);
+            Assert.Single(Fresh.Log, "[MoPub] ShowConsentDialog");
+
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
             OpenGems(0);
             PlayerLoop.Run(0.5f);
-            Assert.Contains("InitializeSdk", AppLovin.calls);
-            Assert.Contains(MoPubAndroid.calls, c => c.StartsWith("InitializeSdk"));
-            Assert.Equal("ShowConsentDialog", MoPubAndroid.calls.Last());
+            Assert.DoesNotContain("[MoPub] LoadConsentDialog", Fresh.Log);
         }
         finally
         {
-            MoPubBase.IsGdprApplicable = null;
-            MoPubBase.ShouldShowConsentDialog = false;
+            CultureInfo.CurrentCulture = culture;
         }
     }
 }

@@ -73,6 +73,13 @@ public class LifecycleTests
             Assert.False(game.player.persistentData.DataConsent["advertising"]);
             Assert.True(game.player.persistentData.DataConsent["analytics"]);
 
+            // "Agree & Play" on the first panel agrees to both.
+            Fresh.Data();
+            game = Fresh.Game();
+            Commands.Click("Panel First/Button Right");
+            Assert.True(game.player.persistentData.DataConsent["advertising"]);
+            Assert.True(game.player.persistentData.DataConsent["analytics"]);
+
             CultureInfo.CurrentCulture = new CultureInfo("en-US");
             Fresh.Data();
             game = Fresh.Game();

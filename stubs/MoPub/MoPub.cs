@@ -1,16 +1,21 @@
 // Stand-in for the MoPub ad SDK: it initializes, loads a rewarded video when asked and, when one
 // is shown, plays it at once (shown, reward and closed events). Its events come a frame later, as
-// from the device. Its GDPR answers are plain settings.
+// from the device. GDPR applies where this machine's region is in the EU/EEA or the UK; its
+// consent dialog, once shown, answers as a player who declines, and is then not asked again.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 public class MoPubBase
 {
+    static readonly HashSet<string> GdprRegions = new HashSet<string> { "AT", "BE", "BG", "HR", "CY", "CZ", "DK", "EE", "FI", "FR", "DE",
+        "GR", "HU", "IE", "IT", "LV", "LT", "LU", "MT", "NL", "PL", "PT", "RO", "SK", "SI", "ES", "SE", "IS", "LI", "NO", "GB" };
+    internal static Consent.Status status;
+
     public static bool IsSdkInitialized { get; set; }
     public static bool CanCollectPersonalInfo { get; set; }
-    public static bool ShouldShowConsentDialog { get; set; }
-    public static bool? IsGdprApplicable { get; set; }
+    public static bool ShouldShowConsentDialog { get { return IsGdprApplicable == true && status == Consent.Status.Unknown; } }
+    public static bool? IsGdprApplicable { get { return GdprRegions.Contains(PreciseLocale.GetRegion()); } }
 
     public static class Consent
     {
@@ -84,11 +89,23 @@ public class MoPubAndroid : MoPubBase
         PlayerLoop.Later(() => MoPubManager.Raise(MoPubManager.OnConsentDialogLoadedEvent));
     }
 
-    public static void ShowConsentDialog() { Record("ShowConsentDialog"); }
+    public static void ShowConsentDialog()
+    {
+        Record("ShowConsentDialog");
+        PlayerLoop.Later(() =>
+        {
+            MoPubManager.Raise(MoPubManager.OnConsentDialogShownEvent);
+            Consent.Status old = status;
+            status = Consent.Status.Denied;
+            CanCollectPersonalInfo = false;
+            MoPubManager.Raise(MoPubManager.OnConsentStatusChangedEvent, old, status, false);
+        });
+    }
 
     internal static void Reset()
     {
         loaded.Clear();
+        status = Consent.Status.Unknown;
         IsSdkInitialized = false;
     }
 
@@ -102,6 +119,9 @@ public class MoPubAndroid : MoPubBase
 public static class MoPubManager
 {
     public static Action OnConsentDialogLoadedEvent;
+    public static Action OnConsentDialogShownEvent;
+    public static Action OnConsentDialogFailedEvent;
+    public static Action<MoPubBase.Consent.Status, MoPubBase.Consent.Status, bool> OnConsentStatusChangedEvent;
     public static Action<string> OnSdkInitializedEvent;
     public static Action<string> OnRewardedVideoLoadedEvent;
     public static Action<string> OnRewardedVideoShownEvent;
@@ -117,6 +137,9 @@ public static class MoPubManager
     internal static void Reset()
     {
         OnConsentDialogLoadedEvent = null;
+        OnConsentDialogShownEvent = null;
+        OnConsentDialogFailedEvent = null;
+        OnConsentStatusChangedEvent = null;
         OnSdkInitializedEvent = null;
         OnRewardedVideoLoadedEvent = null;
         OnRewardedVideoShownEvent = null;
