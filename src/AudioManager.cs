@@ -49,6 +49,7 @@ public class AudioManager : MonoBehaviour {
             sfx = settings["sfx"];
         if (settings.ContainsKey("music"))
             music = settings["music"];
+        ToggleMusic(music);
         // PlaySound does nothing until this runs.
         gameReady = true;
     }

@@ -17,6 +17,8 @@ public class Notifications
 
     public void ScheduleNotifications()
     {
+        // The reminders of an earlier leave go first, so each day is reminded once.
+        ResetNotifications();
         double day = 1;
 
         // Delays are multiples of day, giving seven reminders at 1, 2, 3, 4, 7, 14 and 30 days.

@@ -17,6 +17,9 @@ public class LifecycleTests
         Assert.NotEqual(NotificationType.None, NotificationServices.enabledNotificationTypes);
         Assert.Empty(NotificationServices.scheduledLocalNotifications);
 
+        // However often the game is left, each reminder is there once.
+        PlayerLoop.SendApplicationPause(true);
+        PlayerLoop.SendApplicationPause(false);
         PlayerLoop.SendApplicationPause(true);
         LocalNotification[] reminders = NotificationServices.scheduledLocalNotifications;
         Assert.Equal(new[] { 1, 2, 3, 4, 7, 14, 30 }, reminders.Select(r => (int)Math.Round((r.fireDate - DateTime.Now).TotalDays)));
@@ -180,10 +183,13 @@ public class LifecycleTests
         GameManager game = Fresh.Game();
         game.audioManager.PlaySound(Sound.coin);
         Assert.True(game.audioManager.coin.isPlaying);
+        Assert.True(game.audioManager.backgroundMusic.isPlaying);
 
         game.player.persistentData.Settings["sfx"] = false;
+        game.player.persistentData.Settings["music"] = false;
         game = Fresh.Restart();
         game.audioManager.PlaySound(Sound.coin);
         Assert.False(game.audioManager.coin.isPlaying);
+        Assert.False(game.audioManager.backgroundMusic.isPlaying);
     }
 }
