@@ -141,7 +141,7 @@ public class CameraController : MonoBehaviour
 		
 		scroll.contentHeight = -lowerLimit;
 		scroll.CalcContentOverflow(); // Recalculate these
-		SetCameraBounds();
+
 	}
 
 	public void SetupCameraForIntro()
@@ -199,7 +199,6 @@ public class CameraController : MonoBehaviour
 
 	public void UpdateCameraColor()
 	{
-		SetCameraBounds();
 		// Switches colour at half the lower limit; with -40, any y ≤ -20 uses lowerColor.
 		if (transform.position.y <= lowerLimit/2) {
 			cam.backgroundColor = lowerColor;
