@@ -22,7 +22,7 @@ public class JSONLoader
             return jsonAsString;
         } else {
             Debug.LogError("Cannot load game data!");
-            // A missing file returns null, which LoadData passes on to DeserializeObject.
+            // A missing file returns null, which LoadData turns into an empty result.
             return null;
         }
     }
@@ -41,6 +41,9 @@ public class JSONLoader
 
     public T LoadData<T>(string dataFilePath) {
         string file = Load(dataFilePath);
+        if(file == null) {
+            return default(T);
+        }
         T data = JsonConvert.DeserializeObject<T>(file);
         return data;
     }

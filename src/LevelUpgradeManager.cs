@@ -265,11 +265,7 @@ public class LevelUpgradeManager : MonoBehaviour {
 
     private void Upgrade_LevelFace(LevelController lc)
     {
-        var obstacles = lc.obstacles.GetComponentsInChildren<ObstacleController>();
-        foreach (var obs in obstacles)
-        {
-            PullApart(lc, 0.05f);
-        }
+        PullApart(lc, 0.05f);
     }
 
     private void Upgrade_Mix(LevelController lc)

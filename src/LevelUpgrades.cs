@@ -81,11 +81,11 @@ public class LevelUpgrades : Upgrades
     }
 
     /// <summary>
-    /// Any index 0 or below counts as unlocked, so levels 0 and 1 never depend on a previous level.
+    /// Any index below 0 counts as unlocked, so level 0 never depends on a previous level.
     /// </summary>
     private bool IsPreviousLevelUnlocked(int index)
     {
-        if (index > 0)
+        if (index >= 0)
         {
             Upgrade upgrade = upgrades[index];
             return upgrade.upgradableObject.rank > 0 ? true : false;

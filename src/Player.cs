@@ -211,8 +211,11 @@ public class Player
             loader.Save(dataFilePath, loader.ToJson<PlayerData>(dataToSave));
             if (CheckSaveBackup(dataFilePathBackup))
             {
+                // The backup is written without the balls; the live list is put back after.
+                List<BallSaveDataSimple> balls = dataToSave.BallsDataSimple;
                 dataToSave.BallsDataSimple = new List<BallSaveDataSimple>();
                 loader.Save(dataFilePathBackup, loader.ToJson<PlayerData>(dataToSave));
+                dataToSave.BallsDataSimple = balls;
             }
         }
         catch (Exception e)
@@ -274,12 +277,9 @@ public class Player
         Debug.Log("[Player] SetPlayerDataDefaultsError");
         GameManager.manager.SetLoadingText("Data: Load Failed - Default");
 
-        for (int i = 0; i < persistentData.UnlockedWorlds.Count; i++)
-        {
-            persistentData.CurrentWorld = i;
-            SetDefaults();
-            Save();
-        }
+        // Only the world that failed to load starts over; the other worlds' saves stay.
+        SetDefaults();
+        Save();
         data.PrestigeValue = 262144;
     }
 

@@ -27,6 +27,7 @@ public class PrestigeManager : MonoBehaviour
     double prestigeIncrease;
     private Tweener _menuPunchAnimation;
     private bool isActiveMenu;
+    private bool isPrestiging;
     int gems;
     List< GameObject > gemGameObjects;
 
@@ -78,6 +79,12 @@ public class PrestigeManager : MonoBehaviour
     /// coroutine.
     /// </summary>
     public void HandlePrestige(){
+
+        // A second confirm while the panels close would award and reset twice.
+        if(isPrestiging){
+            return;
+        }
+        isPrestiging = true;
 
         if(GameManager.manager.tutorialManager.IsActive()){
             GameManager.manager.tutorialManager.HitPrestigeButton();
@@ -177,15 +184,15 @@ public class PrestigeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Multipliers above 10000 use the converter's short form. Below that, the ratio is shown as a
-    /// rounded percentage, e.g. 1.234 gives "123%".
+    /// Multipliers above 10000 show their percentage in the converter's short form. Below that, the
+    /// ratio is shown as a rounded percentage, e.g. 1.234 gives "123%".
     /// </summary>
     string GetMultiplierText(CurrencyConverter cc, double mult){
         int letterThreshold = 10000;
         string multiplierText;
 
         if(mult > letterThreshold){
-            multiplierText = cc.ReturnNumber(mult) + "%";
+            multiplierText = cc.ReturnNumber(mult * 100) + "%";
         }else{
             multiplierText = Mathf.Round((float)mult * 100) + "%";
         }
@@ -221,12 +228,11 @@ public class PrestigeManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Points equal sqrt(currency / 2^18). For example, 262144 gives 1 and 1048576 gives 2. The
-    /// float cast loses precision on very large totals.
+    /// Points equal sqrt(currency / 2^18). For example, 262144 gives 1 and 1048576 gives 2.
     /// </summary>
     double GetPrestigeRate(double currencyLifetime){
 
-        return Mathf.Sqrt((float)(currencyLifetime / Mathf.Pow(2, 18)));
+        return System.Math.Sqrt(currencyLifetime / Mathf.Pow(2, 18));
     }
 
     /// <summary>
@@ -246,6 +252,7 @@ public class PrestigeManager : MonoBehaviour
         ResetGame();
         ReloadGame();
         GameManager.manager.cameraController.ResetCam();
+        isPrestiging = false;
     }
 
     void SetGemsInactive(){
@@ -306,7 +313,8 @@ public class PrestigeManager : MonoBehaviour
         Debug.Log("[PM] MoveGems");
 
         foreach(GameObject gem in gemGameObjects){
-            gem.transform.DOMove( incomePanel.transform.position, 2f );
+            // Starts once the 0.25 s scatter has ended, and arrives at the same 2 s mark.
+            gem.transform.DOMove( incomePanel.transform.position, 1.75f ).SetDelay(0.25f);
             gem.GetComponent<Image>().DOFade(0.5f, 2f);
         }
     }

@@ -44,9 +44,9 @@ public class SpawnerUpgrades : Upgrades
                 else
                     upgrade.ballSpawnerController.IncreaseIntervalRank(upgradableObject);
 
-                // The third argument is true only when this purchase unlocked the spawner, rank
-                // going from 0 to 1.
-                AnalyticsManager.Instance().SpawnerUpgraded(index, upgradableObject.rank, upgradableObject.rank == 1);
+                // The third argument is true only when this purchase unlocked the spawner, value
+                // rank going from 0 to 1.
+                AnalyticsManager.Instance().SpawnerUpgraded(index, upgradableObject.rank, type == UpgradeType.spawnerValue && upgradableObject.rank == 1);
             }
         }
     }

@@ -43,8 +43,7 @@ public class ThemeUpgrades : Upgrades
 
     private bool HasEnoughGems(double cost) {
         
-        // Strictly greater: a prestige value exactly equal to the cost still counts as locked, so
-        // cost 100 needs more than 100.
-        return GameManager.manager.prestigeManager.GetPrestigeValue() > cost;
+        // A prestige value equal to the cost unlocks the theme.
+        return GameManager.manager.prestigeManager.GetPrestigeValue() >= cost;
     }
 }

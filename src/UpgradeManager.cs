@@ -60,7 +60,7 @@ public class UpgradeManager : MonoBehaviour
         tapUpgrades.Reset();
         themeUpgrades.Reset();
         spawnerUpgrades.Reset();
-        incomeUpgrades.Reset();
+        levelUpgrades.Reset();
         incomeUpgrades.Reset();
     }
 

@@ -43,6 +43,12 @@ public class ObstacleTests
         sliderAt = slider.position;
         PlayerLoop.Run(0.5f);
         Assert.Equal(sliderAt, slider.position);
+
+        // A face-stage rank pulls its pieces 0.05 apart, however many obstacles the stage holds.
+        face.gameObject.AddComponent<ObstacleController>();
+        float faceX = Mathf.Abs(face.position.x);
+        LevelUpgradeManager.Instance().UpgradeLevel(UpgradeManager.Instance().levelUpgrades.Get(8).upgradableObject);
+        Assert.Equal(faceX + 0.05f, Mathf.Abs(face.position.x), 4);
     }
 
     [Fact]

@@ -19,6 +19,8 @@ public class ProgressTests
         Assert.Equal("+ 2", Fresh.Text("Panel Prestige/Panel View/Text Points New"));
         double lifetime = game.currency.GetCurrencyLifetime();
         Commands.Click("Panel Prestige/Panel View/Panel Buttons/Button Collect");
+        // A second confirm while the panels close awards nothing more.
+        Commands.Click("Panel Prestige Confirmation/Panel View/Panel Buttons/Button Collect");
         Commands.Click("Panel Prestige Confirmation/Panel View/Panel Buttons/Button Collect");
         PlayerLoop.Run(3);
         Assert.Equal(lifetime, game.currency.GetCurrencyLifetime());
@@ -31,6 +33,14 @@ public class ProgressTests
 
         game = Fresh.Restart();
         Assert.Equal(2, game.player.data.PrestigeValue);
+
+        // A session past the float range still gives a finite award.
+        game.currency.Add(1e50, true);
+        Commands.Click("Canvas/Panel UI/Button Prestige");
+        Commands.Click("Panel Prestige/Panel View/Panel Buttons/Button Collect");
+        Commands.Click("Panel Prestige Confirmation/Panel View/Panel Buttons/Button Collect");
+        PlayerLoop.Run(3);
+        Assert.InRange(game.player.data.PrestigeValue, 1.95e22, 1.96e22);
     }
 
     [Fact]

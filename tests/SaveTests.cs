@@ -52,6 +52,21 @@ public class SaveTests
         Assert.Equal(500, loaded.data.CurrencyDouble);
         Assert.Equal(9, loaded.persistentData.Gems);
 
+        // Only the damaged world starts over; another world's save and the current world stay.
+        player.persistentData.UnlockedWorlds.Add(true);
+        player.persistentData.CurrentWorld = 1;
+        player.data.CurrencyDouble = 300;
+        player.Save();
+        player.persistentData.CurrentWorld = 0;
+        player.Save();
+        File.WriteAllText(Path.Combine(folder, "data_0.json"), "damaged");
+        File.WriteAllText(Path.Combine(folder, "data_backup_0.json"), "damaged");
+        loaded = new Player();
+        loaded.Load();
+        Assert.Equal(0, loaded.persistentData.CurrentWorld);
+        Assert.Equal(10, loaded.data.CurrencyDouble);
+        Assert.Equal(300, new JSONLoader().LoadData<PlayerData>(Path.Combine(folder, "data_1.json")).CurrencyDouble);
+
         foreach (string file in Directory.GetFiles(folder, "*.json")) File.WriteAllText(file, "damaged");
         PlayerLoop.Reset();
         GameManager game = Fresh.Game();
@@ -73,8 +88,11 @@ public class SaveTests
         Assert.True(File.GetLastWriteTime(backup) < DateTime.Now.AddHours(-1));
 
         File.SetLastWriteTime(backup, DateTime.Now.AddDays(-2));
+        player.data.BallsDataSimple.Add(new BallSaveDataSimple());
         player.Save();
         Assert.True(File.GetLastWriteTime(backup) > DateTime.Now.AddHours(-1));
+        // The backup leaves the balls out; the live data keeps them.
+        Assert.Single(player.data.BallsDataSimple);
         File.Delete(Path.Combine(folder, "data_0.json"));
         File.Copy(backup, Path.Combine(folder, "data_0.json"));
         Player loaded = new Player();

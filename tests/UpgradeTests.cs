@@ -67,6 +67,12 @@ public class UpgradeTests
         GameManager game = Rich(10000);
         LevelController stage1 = game.levelManager.GetLevel(1).GetComponent<LevelController>();
         Assert.False(stage1.Active);
+        // No stage is bought while the one before it is not.
+        LevelUpgrades stages = UpgradeManager.Instance().levelUpgrades;
+        stages.Get(0).upgradableObject.rank = 0;
+        stages.Upgrade(1);
+        Assert.False(stage1.Active);
+        stages.Get(0).upgradableObject.rank = 1;
         Commands.Click("Canvas/Panel UI/Button Menu");
         // The unlock button checks every 5 s whether the stage is affordable.
         PlayerLoop.Run(5);

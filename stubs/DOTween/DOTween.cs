@@ -16,6 +16,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         internal float duration;
+        internal float delay;
         internal float elapsed;
         internal int loops = 1;
         internal LoopType loopType;
@@ -44,6 +45,12 @@ namespace DG.Tweening
             {
                 killed = true;
                 return;
+            }
+            if (delay > 0)
+            {
+                delay -= dt;
+                if (delay > 0) return;
+                dt = -delay;
             }
             if (!begun)
             {
@@ -234,6 +241,13 @@ namespace DG.Tweening
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
         {
             t.autoKill = autoKillOnCompletion;
+            return t;
+        }
+
+        // The tween waits this long before it starts (and reads its start value).
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            t.delay = delay;
             return t;
         }
 
