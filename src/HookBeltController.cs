@@ -62,7 +62,7 @@ public class HookBeltController : MonoBehaviour
                 h.transform.position = new Vector3(topRight.x + h.Size.x/2f, h.transform.position.y, h.transform.position.z);
             }
             // bottom
-            else if (h.transform.eulerAngles.z == 90) {
+            else if (h.transform.eulerAngles.z == 270) {
                 print("BOTTOM");
                 h.Side = Side.bottom;
                 h.transform.position = new Vector3(h.transform.position.x, bottomRight.y - h.Size.x/2f, h.transform.position.z);
@@ -74,7 +74,7 @@ public class HookBeltController : MonoBehaviour
                 h.transform.position = new Vector3(bottomLeft.x - h.Size.x/2f, h.transform.position.y, h.transform.position.z);
             }
             // top
-            else if (h.transform.eulerAngles.z == 270) {
+            else if (h.transform.eulerAngles.z == 90) {
                 print("TOP");
                 h.Side = Side.top;
                 h.transform.position = new Vector3(h.transform.position.x, topLeft.y + h.Size.x/2f, h.transform.position.z);
@@ -94,8 +94,8 @@ public class HookBeltController : MonoBehaviour
             // destination
             if (hook.transform.position.y <= bottomRight.y + hook.Size.y/2f) {
                 hook.Side = Side.bottom;
-                // Each corner turns the hook a further -90 degrees, matching the 0 / 90 / 180 /
-                // 270 angles read in SetupHooks.
+                // Each corner turns the hook a further -90 degrees, matching the 0 / 270 / 180 /
+                // 90 angles read in SetupHooks.
                 hook.transform.Rotate(new Vector3(0, 0, -90));
                 hook.transform.position = bottomRight - new Vector3(hook.Size.y/2f, hook.Size.x/2f, 0);
             }

@@ -100,4 +100,40 @@ public class ObstacleTests
         Assert.False(pie.Find("Pie Triangle 4").gameObject.activeSelf);
         Assert.Equal(40 * 1.08f * 1.08f, pie.GetComponent<HingeJoint2D>().motor.motorSpeed, 2);
     }
+
+    // A hook 1 deep and 2 long, set up at a point of the belt's panel and an angle.
+    static HookController Hook(Transform panel, float x, float y, float angle)
+    {
+        GameObject hook = new GameObject("Hook");
+        hook.transform.SetParent(panel);
+        hook.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        hook.transform.position = new Vector3(x, y, 0);
+        hook.transform.localScale = new Vector3(1, 2, 1);
+        hook.transform.eulerAngles = new Vector3(0, 0, angle);
+        return hook.AddComponent<HookController>();
+    }
+
+    [Fact]
+    public void HooksSetUpOnEachSideRideOutsideTheBeltFacingAsTheCornersTurnThem()
+    {
+        Fresh.Data();
+        GameObject belt = new GameObject("Belt");
+        belt.AddComponent<SpriteRenderer>().sprite = new Sprite();
+        belt.transform.localScale = new Vector3(4, 6, 1);
+        Transform panel = new GameObject("Hooks").transform;
+        HookController right = Hook(panel, 0, 2, 0), bottom = Hook(panel, 0, 0, 270), top = Hook(panel, 0, 0, 90);
+        HookBeltController hooks = new GameObject("Hook Belt").AddComponent<HookBeltController>();
+        hooks.hooksPanel = panel.gameObject;
+        hooks.belt = belt;
+        hooks.speed = 6;
+        PlayerLoop.Step();
+        // The belt spans -2 to 2 and -3 to 3; each hook rides half its depth outside it.
+        Assert.Equal(2.5f, right.transform.position.x, 3);
+        Assert.Equal(Side.bottom, bottom.Side);
+        Assert.Equal(Side.top, top.Side);
+        // The first corner turns the right side's hook to the bottom's angle.
+        PlayerLoop.Run(0.8f);
+        Assert.Equal(Side.bottom, right.Side);
+        Assert.Equal(270, right.transform.eulerAngles.z, 3);
+    }
 }
