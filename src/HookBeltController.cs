@@ -50,7 +50,8 @@ public class HookBeltController : MonoBehaviour
 
         foreach (HookController h in hooks) {
             // Size is the world bounds of the hook sprite, read once at setup; a hook's length
-            // along the belt is Size.y and its depth off the belt is Size.x.
+            // along the belt is Size.y and its depth off the belt is Size.x, so the bounds of a
+            // hook turned to the bottom or top are swapped back below.
             h.Size = h.GetComponent<SpriteRenderer>().bounds.size;
 
             // right
@@ -65,6 +66,7 @@ public class HookBeltController : MonoBehaviour
             else if (h.transform.eulerAngles.z == 270) {
                 print("BOTTOM");
                 h.Side = Side.bottom;
+                h.Size = new Vector3(h.Size.y, h.Size.x, h.Size.z);
                 h.transform.position = new Vector3(h.transform.position.x, bottomRight.y - h.Size.x/2f, h.transform.position.z);
             }
             // left
@@ -77,6 +79,7 @@ public class HookBeltController : MonoBehaviour
             else if (h.transform.eulerAngles.z == 90) {
                 print("TOP");
                 h.Side = Side.top;
+                h.Size = new Vector3(h.Size.y, h.Size.x, h.Size.z);
                 h.transform.position = new Vector3(h.transform.position.x, topLeft.y + h.Size.x/2f, h.transform.position.z);
             }
 

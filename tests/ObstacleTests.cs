@@ -130,7 +130,9 @@ public class ObstacleTests
         // The belt spans -2 to 2 and -3 to 3; each hook rides half its depth outside it.
         Assert.Equal(2.5f, right.transform.position.x, 3);
         Assert.Equal(Side.bottom, bottom.Side);
+        Assert.Equal(-3.5f, bottom.transform.position.y, 3);
         Assert.Equal(Side.top, top.Side);
+        Assert.Equal(3.5f, top.transform.position.y, 3);
         // The first corner turns the right side's hook to the bottom's angle.
         PlayerLoop.Run(0.8f);
         Assert.Equal(Side.bottom, right.Side);

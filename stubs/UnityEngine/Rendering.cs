@@ -56,13 +56,16 @@ namespace UnityEngine
     {
         public bool enabled = true;
 
-        // A sprite covers one world unit square, scaled by the transform.
+        // A sprite covers one world unit square, scaled and turned by the transform; the bounds
+        // hold the turned square along the world axes.
         public Bounds bounds
         {
             get
             {
                 Vector3 scale = transform.lossyScale;
-                Vector3 size = HasArea ? new Vector3(System.Math.Abs(scale.x), System.Math.Abs(scale.y), 0) : Vector3.zero;
+                Vector3 x = Transform.Rotate(new Vector3(scale.x, 0, 0), transform.eulerAngles.z);
+                Vector3 y = Transform.Rotate(new Vector3(0, scale.y, 0), transform.eulerAngles.z);
+                Vector3 size = HasArea ? new Vector3(System.Math.Abs(x.x) + System.Math.Abs(y.x), System.Math.Abs(x.y) + System.Math.Abs(y.y), 0) : Vector3.zero;
                 return new Bounds(transform.position, size);
             }
         }
