@@ -53,9 +53,12 @@ public class HookBeltController : MonoBehaviour
             // along the belt is Size.y and its depth off the belt is Size.x, so the bounds of a
             // hook turned to the bottom or top are swapped back below.
             h.Size = h.GetComponent<SpriteRenderer>().bounds.size;
+            // The angle is taken to the nearest quarter turn, as a turned hook may read back a
+            // little off it.
+            float angle = Mathf.Round(h.transform.eulerAngles.z / 90f) * 90f % 360f;
 
             // right
-            if (h.transform.eulerAngles.z == 0) {
+            if (angle == 0) {
                 print("RIGHT");
                 h.Side = Side.right;
                 // Pushes the hook out past the belt edge by half its depth so it rides outside the
@@ -63,20 +66,20 @@ public class HookBeltController : MonoBehaviour
                 h.transform.position = new Vector3(topRight.x + h.Size.x/2f, h.transform.position.y, h.transform.position.z);
             }
             // bottom
-            else if (h.transform.eulerAngles.z == 270) {
+            else if (angle == 270) {
                 print("BOTTOM");
                 h.Side = Side.bottom;
                 h.Size = new Vector3(h.Size.y, h.Size.x, h.Size.z);
                 h.transform.position = new Vector3(h.transform.position.x, bottomRight.y - h.Size.x/2f, h.transform.position.z);
             }
             // left
-            else if (h.transform.eulerAngles.z == 180) {
+            else if (angle == 180) {
                 print("LEFT");
                 h.Side = Side.left;
                 h.transform.position = new Vector3(bottomLeft.x - h.Size.x/2f, h.transform.position.y, h.transform.position.z);
             }
             // top
-            else if (h.transform.eulerAngles.z == 90) {
+            else if (angle == 90) {
                 print("TOP");
                 h.Side = Side.top;
                 h.Size = new Vector3(h.Size.y, h.Size.x, h.Size.z);
