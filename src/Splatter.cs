@@ -83,13 +83,13 @@ public class Splatter : MonoBehaviour
 
     private IEnumerator FadeAndDestroy (float duration)
     {
-        // The fade lerps from splatColor, not the applied random color, so a random splat switches
-        // to splatColor on its first frame.
-        Color endColor = new Color(splatColor.r, splatColor.g, splatColor.b, 0.0f);
+        // The fade lerps from the applied color, so a random splat keeps its own color.
+        Color startColor = spriteRenderer.color;
+        Color endColor = new Color(startColor.r, startColor.g, startColor.b, 0.0f);
         for (float t = 0f; t < duration; t += Time.deltaTime)
         {
             float normalizedTime = t / duration;
-            spriteRenderer.color = Color.Lerp(splatColor, endColor, normalizedTime);
+            spriteRenderer.color = Color.Lerp(startColor, endColor, normalizedTime);
             yield return null;
         }
 

@@ -84,6 +84,19 @@ public class PlayTests
     }
 
     [Fact]
+    public void ARandomlyColouredSplatKeepsItsColourAsItFades()
+    {
+        Fresh.Data();
+        Fresh.Game();
+        Splatter splat = Object.Instantiate(BallManager.Instance().splatterPrefab, BallManager.Instance().splatterPanel.transform);
+        splat.Setup(Vector3.zero, Color.red, true);
+        PlayerLoop.Run(1);
+        Color color = splat.GetComponent<SpriteRenderer>().color;
+        Assert.True(color.g > 0 || color.b > 0);
+        Assert.InRange(color.a, 0.8f, 0.95f);
+    }
+
+    [Fact]
     public void DraggingScrollsTheStagesWithInertiaSpringsBackAtTheTopAndSetsTheBackground()
     {
         Fresh.Data();
