@@ -78,14 +78,14 @@ public class SpawnManager : MonoBehaviour
         return ballSpawnerControllers.Count > 0;
     }
     public void SpawnRandomUnlockedBall() {
-        // The int upper bound is exclusive, so the pick is below the highest unlocked index; when
+        // The int upper bound is exclusive, so it is one past the highest unlocked index; when
         // that index is 0, the result is 0.
-        int index = UnityEngine.Random.Range(0, GetMaxSpawnerUnlocked());
+        int index = UnityEngine.Random.Range(0, GetMaxSpawnerUnlocked() + 1);
         Debug.Log("Spawning Random Unlocked Ball " + index);
         ballSpawnerControllers[index].Spawn();
     }
     public void SpawnRandomUnlockedBallAtPos(Vector3 pos) {
-        int index = UnityEngine.Random.Range(0, GetMaxSpawnerUnlocked());
+        int index = UnityEngine.Random.Range(0, GetMaxSpawnerUnlocked() + 1);
         ballSpawnerControllers[index].SpawnAtPos(pos);
     }
     public void SpawnHighestBall() {

@@ -81,6 +81,11 @@ public class PlayTests
         Fresh.BuyFirstSpawner();
         Commands.Tap(540, 960);
         Assert.Equal(0, Balls());
+
+        // With two spawners unlocked, a random unlocked ball comes from either.
+        SpawnManager.Instance().GetSpawner(1).SetRank(1);
+        for (int i = 0; i < 20; i++) SpawnManager.Instance().SpawnRandomUnlockedBall();
+        Assert.Contains(Commands.Find("Balls").GetComponentsInChildren<BallController>(), b => b.SpawnerNumber == 1);
     }
 
     [Fact]
