@@ -221,7 +221,7 @@ public class BallController : MonoBehaviour
     }
     void OnTriggerEnter2D(Collider2D collision)
     {
-        if (collision.CompareTag("IntroText"))
+        if (collision.CompareTag("IntroText") && TryToKill())
         {
             float levelMult = 1;
             StartCoroutine(DelayedDestroy(levelMult));
