@@ -298,7 +298,9 @@ public class BallController : MonoBehaviour
     {
         SetMoneyBallColor();
         _moneyBallStar.gameObject.SetActive(true);
-        // The loop count of -1 repeats the punch forever. Nothing here kills the tween.
+        // The loop count of -1 repeats the punch forever, so the punch of an earlier use is killed
+        // first.
+        _moneyBallStar.gameObject.transform.DOKill();
         _moneyBallStar.gameObject.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 1, 5, 0.5F).SetLoops(-1).SetEase(Ease.OutQuad);
     }
 

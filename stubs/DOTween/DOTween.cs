@@ -264,6 +264,14 @@ namespace DG.Tweening
             return a + (b - a) * t;
         }
 
+        // Kills the live tweens on the target and returns how many.
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            List<Tween> found = DOTween.tweens.FindAll(t => ReferenceEquals(t.target, target) && !t.killed);
+            found.ForEach(t => t.Kill(complete));
+            return found.Count;
+        }
+
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return Tweener.To(target, () => target.position, v => target.position = v, (s, t) => Lerp(s, endValue, t), duration);
