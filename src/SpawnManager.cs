@@ -132,10 +132,9 @@ public class SpawnManager : MonoBehaviour
         float duration = 0.1f;
         
         bool needsToDecrease = false;
-        // Applies the boost gathered before this coroutine ran; boosts that arrive later are
-        // applied inside the loop.
-        speed -= speedToAdd;
-        speedToAdd = 0.0f;
+        // Steps back one frame's recovery so the loop runs; the loop applies and shows the boost
+        // gathered before this coroutine ran, and boosts that arrive later.
+        speed -= slowRate;
         
         while (speed < 1.0) {
             speed = Mathf.Max(maxSlow, speed + slowRate - speedToAdd);
