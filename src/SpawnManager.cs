@@ -78,14 +78,14 @@ public class SpawnManager : MonoBehaviour
         return ballSpawnerControllers.Count > 0;
     }
     public void SpawnRandomUnlockedBall() {
-        // The int upper bound is exclusive, so the pick is below the highest unlocked index; when
+        // The int upper bound is exclusive, so it is one past the highest unlocked index; when
         // that index is 0, the result is 0.
-        int index = UnityEngine.Random.Range(0, GetMaxSpawnerUnlocked());
+        int index = UnityEngine.Random.Range(0, GetMaxSpawnerUnlocked() + 1);
         Debug.Log("Spawning Random Unlocked Ball " + index);
         ballSpawnerControllers[index].Spawn();
     }
     public void SpawnRandomUnlockedBallAtPos(Vector3 pos) {
-        int index = UnityEngine.Random.Range(0, GetMaxSpawnerUnlocked());
+        int index = UnityEngine.Random.Range(0, GetMaxSpawnerUnlocked() + 1);
         ballSpawnerControllers[index].SpawnAtPos(pos);
     }
     public void SpawnHighestBall() {
@@ -132,10 +132,9 @@ public class SpawnManager : MonoBehaviour
         float duration = 0.1f;
         
         bool needsToDecrease = false;
-        // Applies the boost gathered before this coroutine ran; boosts that arrive later are
-        // applied inside the loop.
-        speed -= speedToAdd;
-        speedToAdd = 0.0f;
+        // Steps back one frame's recovery so the loop runs; the loop applies and shows the boost
+        // gathered before this coroutine ran, and boosts that arrive later.
+        speed -= slowRate;
         
         while (speed < 1.0) {
             speed = Mathf.Max(maxSlow, speed + slowRate - speedToAdd);

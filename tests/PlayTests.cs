@@ -81,6 +81,24 @@ public class PlayTests
         Fresh.BuyFirstSpawner();
         Commands.Tap(540, 960);
         Assert.Equal(0, Balls());
+
+        // With two spawners unlocked, a random unlocked ball comes from either.
+        SpawnManager.Instance().GetSpawner(1).SetRank(1);
+        for (int i = 0; i < 20; i++) SpawnManager.Instance().SpawnRandomUnlockedBall();
+        Assert.Contains(Commands.Find("Balls").GetComponentsInChildren<BallController>(), b => b.SpawnerNumber == 1);
+    }
+
+    [Fact]
+    public void ARandomlyColouredSplatKeepsItsColourAsItFades()
+    {
+        Fresh.Data();
+        Fresh.Game();
+        Splatter splat = Object.Instantiate(BallManager.Instance().splatterPrefab, BallManager.Instance().splatterPanel.transform);
+        splat.Setup(Vector3.zero, Color.red, true);
+        PlayerLoop.Run(1);
+        Color color = splat.GetComponent<SpriteRenderer>().color;
+        Assert.True(color.g > 0 || color.b > 0);
+        Assert.InRange(color.a, 0.8f, 0.95f);
     }
 
     [Fact]
