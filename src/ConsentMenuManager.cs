@@ -76,6 +76,7 @@ public class ConsentMenuManager : MonoBehaviour {
       "DK", "EE", "FI", "FR", "DE",
       "GR", "HU", "IE", "IT", "LV",
       "LT", "LU", "MT", "NL", "NO",
+      "BG", "IS", "LI",
       "PL", "PT", "RO", "SK", "SI",
       "ES", "SE", "GB"
     };

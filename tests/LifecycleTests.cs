@@ -91,6 +91,11 @@ public class LifecycleTests
             Assert.False(game.consentMenuManager.NeedConsent());
             CultureInfo.CurrentCulture = new CultureInfo("en-GB");
             Assert.True(game.consentMenuManager.NeedConsent());
+            Assert.All(new[] { "bg-BG", "is-IS", "de-LI" }, name =>
+            {
+                CultureInfo.CurrentCulture = new CultureInfo(name);
+                Assert.True(game.consentMenuManager.NeedConsent());
+            });
         }
         finally
         {
