@@ -521,8 +521,8 @@ public class MenuManager : MonoBehaviour {
 
 	/// <summary>
 	/// On open, the panel is activated before it animates. On close, it is deactivated 0.2 s later,
-	/// after the 0.25 s fade has mostly run. The punch and background fade are skipped while a
-	/// previous punch is still active.
+	/// after the 0.25 s fade has mostly run, unless the menu was opened again by then. The punch and
+	/// background fade are skipped while a previous punch is still active.
 	/// </summary>
 	IEnumerator AnimatePanel(bool active) {
       if (active) {
@@ -538,7 +538,7 @@ public class MenuManager : MonoBehaviour {
             _mainMenuPunchAnimation = mainMenuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1);
          }
          yield return new WaitForSeconds(0.2f);
-         mainMenuPanel.SetActive(active);
+         mainMenuPanel.SetActive(isActive);
       }
    }
 

@@ -31,4 +31,16 @@ public class MenuTests
         Assert.False(Active("Button Menu/Image Upgrade Available"));
         Assert.Equal(120 / 255f, Commands.Find("Button Menu/Image Foreground").GetComponent<Image>().color.a, 3);
     }
+
+    [Fact]
+    public void AMenuClosedAndReopenedQuicklyStaysOpen()
+    {
+        Fresh.Data();
+        Fresh.Game();
+        // Open, close and open again within the 0.2 s the closing takes.
+        for (int i = 0; i < 3; i++) Commands.Click("Canvas/Panel UI/Button Menu");
+        PlayerLoop.Run(0.5f);
+        Assert.True(MenuManager.Instance().IsActive);
+        Assert.True(MenuManager.Instance().mainMenuPanel.activeSelf);
+    }
 }
