@@ -78,9 +78,9 @@ public class Resizer : MonoBehaviour {
 		float spacingY = 0f;
 		float footerSpacingY = 0f;
 		Rect mysafeArea = Screen.safeArea;
-		// The safe area's y offset counts up from the bottom of the screen, yet it is added to the
-		// header's height and pushes the header down.
-		spacingY = mysafeArea.position.y;
+		// The inset above the safe area (the notch), in canvas units, is added to the header's
+		// height and pushes the header down.
+		spacingY = (Screen.height - mysafeArea.yMax) * t.sizeDelta.y / Screen.height;
 
 		Debug.Log("safeArea: " + mysafeArea.size + " " + mysafeArea.position);
 

@@ -51,6 +51,25 @@ public class LifecycleTests
     }
 
     [Fact]
+    public void TheHeaderMakesRoomForANotchAtTheTop()
+    {
+        Fresh.Data();
+        Rect screen = Screen.safeArea;
+        try
+        {
+            // A notch of 120 px at the top, a home indicator of 50 px at the bottom.
+            Screen.safeArea = new Rect(0, 50, 1080, 1750);
+            Fresh.Game();
+            RectTransform header = Commands.Find("Canvas/Panel UI/Header").GetComponent<RectTransform>();
+            Assert.Equal(0.04f * 1920 + 120, header.sizeDelta.y, 3);
+        }
+        finally
+        {
+            Screen.safeArea = screen;
+        }
+    }
+
+    [Fact]
     public void ConsentPanelsShowWhereTheRegionNeedsThemAndTheAnswersAreSaved()
     {
         CultureInfo culture = CultureInfo.CurrentCulture;

@@ -71,7 +71,7 @@ namespace UnityEngine
         public static int width = 1080;
         public static int height = 1920;
 
-        public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
+        public static Rect safeArea = new Rect(0, 0, width, height);
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
