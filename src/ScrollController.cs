@@ -130,6 +130,8 @@ public class ScrollController : MonoBehaviour
     {
         Debug.Log("[SC] Scrolling");
         scrollVelocity = 0;
+        // Starts from where a spring-back tween left the content.
+        scrollPosition = gameObject.transform.position;
     }
 
     public void HandleTouchPhaseMoved(Touch touch)
