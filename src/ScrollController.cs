@@ -116,7 +116,7 @@ public class ScrollController : MonoBehaviour
             scrollPosition.y -= v * Time.deltaTime;
 
             // Stop Velocity after Inertia Duration has passed
-            if (r >= inertiaDuration)
+            if (r >= 1)
             {
                 scrollVelocity = 0;
             }
