@@ -10,8 +10,7 @@ public class SpriteManager : MonoBehaviour {
       case Sprites.purple_gem:
         return purple_gem;
       case Sprites.orange_gem:
-        // The orange gem case returns the coin sprite; the orange_gem field is not read here.
-        return coin;
+        return orange_gem;
       case Sprites.coin:
         return coin;
       default:
