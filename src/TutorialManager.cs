@@ -167,6 +167,8 @@ public class TutorialManager : MonoBehaviour
             yield return new WaitForSeconds(delay);
             if (state == State.End)
             {
+                SetObjectsInactive();
+                TogglePanel(false);
                 break;
             }
 

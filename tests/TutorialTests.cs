@@ -47,6 +47,7 @@ public class TutorialTests
         PlayerLoop.Run(4);
         Assert.Equal(TutorialManager.State.End, Stage(game));
         Assert.False(game.tutorialManager.IsActive());
+        Assert.False(Commands.Find("Canvas/Panel Tutorial").activeSelf);
     }
 
     [Fact]
