@@ -51,6 +51,7 @@ public class CountdownTimer : MonoBehaviour {
 		if (countdownTime <= 0.0f) {
 			CancelInvoke ("Countdown");
 			EndOfCountdown ();
+			countdownTime = 0.0f;
 		}
 
 		UpdateText(new TimeSpan(0, 0, (int)countdownTime));

@@ -73,7 +73,8 @@ public class GemsTests
         game.player.data.Timers["powerupGravity"] = end;
         Fresh.Restart(1);
         Assert.Equal(0.9f, PowerupManager.Instance().GetGravityModifier());
-        Thread.Sleep(end - DateTime.Now + TimeSpan.FromMilliseconds(100));
+        // The first tick after the end comes over a second late, as after a pause.
+        Thread.Sleep(end - DateTime.Now + TimeSpan.FromMilliseconds(1500));
         PlayerLoop.Step();
         Assert.Equal(1f, PowerupManager.Instance().GetGravityModifier());
         Assert.Equal("0s", Fresh.Text(Row + "Panel Additional Stats/Text Bonus#3"));
