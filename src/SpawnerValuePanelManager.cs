@@ -140,13 +140,13 @@ public class SpawnerValuePanelManager:UpgradeMenuPanelManager{
         // Interactable must be set before the colour is chosen, because UpdateButtonColor reads
         // IsInteractable to pick the shade.
         SetButtonActive(upgradableObject, buttonToUpdate);
-        UpdateButtonColor(upgrades[i], buttonToUpdate);
 
         // tik pro spawn interval is pristupny, kai spawner jau tevra unlockintas
         UpgradableObject upgradableInterval = upgrades[i].upgradableInterval;
         // The interval object's own rank plays no part here; only the value object's rank counts
         // as the spawner being unlocked.
         SetButtonActiveInterval(upgradableInterval, buttonToUpdate, upgradableObject.rank > 0);
+        UpdateButtonColor(upgrades[i], buttonToUpdate);
 
         // A quick update only refreshes enabled state and colour; texts, sprites, fill and
         // listeners keep their last values.
