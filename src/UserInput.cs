@@ -65,6 +65,8 @@ public class UserInput : MonoBehaviour
     void HandleTouchPhaseBegan(Touch touch)
     {
         Debug.Log("[UserInput] HandleTouchPhaseBegan");
+        // A touch canceled or released while input was blocked never cleared the flag.
+        ResetSignificantTouch();
         scrollController.HandleTouchPhaseBegan();
         UpdateFirstTouch(touch.position);
     }
