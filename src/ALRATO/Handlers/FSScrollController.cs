@@ -97,7 +97,7 @@ namespace ALRATO.Handlers
 					// Lerp clamps t to 0..1, so the velocity never reverses sign.
 					float velocity = Mathf.Lerp(scrollVelocity, 0, timePassed);
 					scrollPosition.y -= velocity*Time.deltaTime;
-					if (timePassed>=inertiaDuration)
+					if (timePassed>=1.0f)
 					{
 						scrollVelocity = 0;
 					}
