@@ -33,8 +33,7 @@ public class LocalizationManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Languages outside this map, including Russian, resolve to English even though a Russian
-    /// column is loaded.
+    /// Languages outside this map resolve to English.
     /// </summary>
     public void GetSystemLocale()
     {
@@ -47,6 +46,7 @@ public class LocalizationManager : MonoBehaviour
             { SystemLanguage.English, Locale.en },
             { SystemLanguage.Japanese,  Locale.jp },
             { SystemLanguage.Korean, Locale.kr },
+            { SystemLanguage.Russian, Locale.ru },
         };
 
         if (languageDict.ContainsKey(Application.systemLanguage))
