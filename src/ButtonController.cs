@@ -66,10 +66,10 @@ public class ButtonController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	public void StopAlert() {
 		_alerting = false; 
 		if(_alertSequence != null) {
-			// Clearing OnComplete stops the restart loop; with auto-kill back on, the running
-			// cycle ends and the sequence is freed.
-			_alertSequence.OnComplete(null);
-			_alertSequence.SetAutoKill(true);
+			// Replacing OnComplete stops the restart loop; auto-kill can't be turned back on once
+			// the sequence has started, so the running cycle kills it when it ends.
+			Sequence stopped = _alertSequence;
+			_alertSequence.OnComplete(() => stopped.Kill());
 		}
 	}
 }
