@@ -187,6 +187,7 @@ public class ConsentMenuManager : MonoBehaviour {
     // already exist in DataConsent.
     bool advertising = manager.player.persistentData.DataConsent["advertising"];
     bool analytics = manager.player.persistentData.DataConsent["analytics"];
+    menu.second.button_left.gameObject.SetActive(true);
     // On the first ask both toggles start on and Cancel is hidden, so the player has to choose
     // before closing the menu.
     if (!manager.player.persistentData.DataConsent["asked"]) {
