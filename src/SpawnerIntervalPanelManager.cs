@@ -46,7 +46,7 @@ public class SpawnerIntervalPanelManager : UpgradeMenuPanelManager
         buttonToUpdate.rank.text       = "Rank " + rank.ToString();
         buttonToUpdate.curr_value.text = string.Empty;
         buttonToUpdate.bonus.text      = Round(worthDiff).ToString() + "s";
-        buttonToUpdate.bonus_subtitle.text      = "Balls / Second";
+        buttonToUpdate.bonus_subtitle.text      = "Seconds / Ball";
         // Rank 0 means the spawner has not been bought yet, so the cost label gets an "Unlock"
         // line above the price.
         string rankName                = (rank == 0) ? "Unlock\n" : string.Empty;
