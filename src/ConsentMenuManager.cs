@@ -76,6 +76,7 @@ public class ConsentMenuManager : MonoBehaviour {
       "DK", "EE", "FI", "FR", "DE",
       "GR", "HU", "IE", "IT", "LV",
       "LT", "LU", "MT", "NL", "NO",
+      "BG", "IS", "LI",
       "PL", "PT", "RO", "SK", "SI",
       "ES", "SE", "GB"
     };
@@ -186,6 +187,7 @@ public class ConsentMenuManager : MonoBehaviour {
     // already exist in DataConsent.
     bool advertising = manager.player.persistentData.DataConsent["advertising"];
     bool analytics = manager.player.persistentData.DataConsent["analytics"];
+    menu.second.button_left.gameObject.SetActive(true);
     // On the first ask both toggles start on and Cancel is hidden, so the player has to choose
     // before closing the menu.
     if (!manager.player.persistentData.DataConsent["asked"]) {

@@ -116,7 +116,7 @@ public class ScrollController : MonoBehaviour
             scrollPosition.y -= v * Time.deltaTime;
 
             // Stop Velocity after Inertia Duration has passed
-            if (r >= inertiaDuration)
+            if (r >= 1)
             {
                 scrollVelocity = 0;
             }
@@ -130,6 +130,8 @@ public class ScrollController : MonoBehaviour
     {
         Debug.Log("[SC] Scrolling");
         scrollVelocity = 0;
+        // Starts from where a spring-back tween left the content.
+        scrollPosition = gameObject.transform.position;
     }
 
     public void HandleTouchPhaseMoved(Touch touch)
