@@ -93,7 +93,7 @@ public class UserInput : MonoBehaviour
         {
             tapManager.HandleMouseInput();
         }
-        // Must be cleared on release so the next touch starts out as a tap.
+        // Also cleared on release, as each new touch starts out as a tap.
         ResetSignificantTouch();
     }
 
