@@ -86,12 +86,12 @@ public class UpgradeTiers
         int tier = GetTier(rank);
         if (multipliers.ContainsKey(type)) {
             // Row chosen by index, with the last row for any index past the end.
-            List<float> multiplierIndex = index < multipliers[type].Count ? multipliers[type][index] : multipliers[type][multipliers[type].Count - 1];
+            List<float> multiplierRow = index < multipliers[type].Count ? multipliers[type][index] : multipliers[type][multipliers[type].Count - 1];
             // The tier is capped at the row length so the product never reads past the row.
-            int tierMin = tier < multiplierIndex.Count ? tier : multiplierIndex.Count;
+            int tierMin = tier < multiplierRow.Count ? tier : multiplierRow.Count;
 
             // E.g. spawner 0 at rank 30 is tier 3, giving 1 * 21 * 14 = 294.
-            return GetMultiplierSum(multiplierIndex, tierMin);
+            return GetMultiplierProduct(multiplierRow, tierMin);
         }
 
         // Types without a table get 1, so their worth comes only from the power and rank.
@@ -151,9 +151,9 @@ public class UpgradeTiers
     /// </summary>
     private int GetTier(int rank) { 
         int tier = 0;
-        foreach (int tree in tiers)
+        foreach (int threshold in tiers)
         {
-            if (rank < tree)
+            if (rank < threshold)
                 return tier;
             tier++;
         }
@@ -161,12 +161,12 @@ public class UpgradeTiers
     }
 
     /// <summary>
-    /// Product of the first tier factors, not a sum; tier 0 gives 1.
+    /// Product of the first tier factors; tier 0 gives 1.
     /// </summary>
-    public float GetMultiplierSum(List<float> multiplierIndex, int tier) {
+    public float GetMultiplierProduct(List<float> multiplierRow, int tier) {
         float _multiplier = 1.0f;
         for (int i = 0; i < tier; i++) {
-            _multiplier *= multiplierIndex[i];
+            _multiplier *= multiplierRow[i];
         }
 
         return _multiplier;
