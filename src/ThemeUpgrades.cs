@@ -24,7 +24,7 @@ public class ThemeUpgrades : Upgrades
     public bool IsUnlocked(Upgrade upgrade)
     {
         double cost = upgrade.upgradableObject.GetUpgradeCost();
-        return HasEnoughGems(cost);
+        return HasEnoughPrestige(cost);
     }
 
 
@@ -41,7 +41,7 @@ public class ThemeUpgrades : Upgrades
         return upgrades[index];
     }
 
-    private bool HasEnoughGems(double cost) {
+    private bool HasEnoughPrestige(double cost) {
         
         // A prestige value equal to the cost unlocks the theme.
         return GameManager.manager.prestigeManager.GetPrestigeValue() >= cost;
