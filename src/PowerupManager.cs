@@ -157,7 +157,7 @@ public class PowerupManager : MonoBehaviour {
     return (GetTimeFromDictionary(type) > DateTime.Now);
   }
 
-  public DateTime GetPowerupTimeLeft(PowerupType type) {
+  public DateTime GetPowerupEndTime(PowerupType type) {
     return GetTimeFromDictionary(type);
   }
 
@@ -215,7 +215,6 @@ public class PowerupManager : MonoBehaviour {
   private void CheckPowerUp(PowerupType type) {
     Debug.Log("[PUM] CheckPowerUp " + type);
     CountdownTimer rewardTimer = rewardTimers[type];
-    string key = GetDictionaryKey(type);
 
     if (IsPowerupActive(type)) {
       // startup skips the extension, so reloading only restores and caps the saved end time

@@ -87,7 +87,7 @@ public class GemsTests
         for (int i = 0; i < 5; i++) PowerupManager.Instance().TryToPurchase(PowerupType.speed_spawners, 100);
         // Four stacks of 5 minutes is the most; the fifth purchase is refused.
         Assert.Equal(600, game.gemsManager.Get());
-        Assert.InRange((PowerupManager.Instance().GetPowerupTimeLeft(PowerupType.speed_spawners) - DateTime.Now).TotalMinutes, 19.9, 20);
+        Assert.InRange((PowerupManager.Instance().GetPowerupEndTime(PowerupType.speed_spawners) - DateTime.Now).TotalMinutes, 19.9, 20);
     }
 
     [Fact]
