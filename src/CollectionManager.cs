@@ -39,8 +39,8 @@ public class CollectionManager : MonoBehaviour {
 	/// * 60 * 120 = 21600.
 	/// </summary>
 	public void CalcEarnings(TimeSpan timeGone) {
-		float swt = 60;
-		double rate = (GameManager.manager.player.data.CurrencyRateDouble * GetEarningRate () * swt);
+		float secondsPerMinute = 60;
+		double rate = (GameManager.manager.player.data.CurrencyRateDouble * GetEarningRate () * secondsPerMinute);
 		Debug.Log ("[CollectionManager] rate: " + rate + "\n player.data.CurrencyRate: " + GameManager.manager.player.data.CurrencyRateDouble + "\n GetEarningRate: " + GetEarningRate() + "\n GetEarningCap: " + GetEarningCap() + "\n timeGone: ?" + timeGone.TotalMinutes);
 		// The cap is truncated to whole minutes, so time beyond it earns nothing.
 		if (timeGone.TotalMinutes > GetEarningCap ()) {

@@ -230,9 +230,9 @@ public class PrestigeManager : MonoBehaviour
     /// <summary>
     /// Points equal sqrt(currency / 2^18). For example, 262144 gives 1 and 1048576 gives 2.
     /// </summary>
-    double GetPrestigeRate(double currencyLifetime){
+    double GetPrestigeRate(double currency){
 
-        return System.Math.Sqrt(currencyLifetime / Mathf.Pow(2, 18));
+        return System.Math.Sqrt(currency / Mathf.Pow(2, 18));
     }
 
     /// <summary>
@@ -284,7 +284,7 @@ public class PrestigeManager : MonoBehaviour
     /// back to full opacity and returned to the button.
     /// </summary>
     void SpawnGems(){
-        int maxCoins = 12;
+        int maxGems = 12;
 
         Debug.Log("[PM] SpawnGems");
 
@@ -300,7 +300,7 @@ public class PrestigeManager : MonoBehaviour
                 MoveAndRotateGem(gem);
             }
         }else{
-            for( int i = maxCoins; i > 0; i-- ){
+            for( int i = maxGems; i > 0; i-- ){
                 GameObject spawnedGem = Instantiate(gemPrefab, spawnPosition, Quaternion.identity, incomePanel.transform);
 
                 MoveAndRotateGem(spawnedGem);
