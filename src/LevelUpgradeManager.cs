@@ -59,18 +59,6 @@ public class LevelUpgradeManager : MonoBehaviour {
         // The ball value is updated even when no case below matches.
         lc.UpdateBallValue(upgradableObject.GetWorthLevel());
 
-        var upgradeManager = UpgradeManager.Instance();
-        string Level0 = upgradeManager.GetHex(UpgradeType.level, 0);
-        string Level1 = upgradeManager.GetHex(UpgradeType.level, 1);
-        string Level2 = upgradeManager.GetHex(UpgradeType.level, 2);
-        string Level3 = upgradeManager.GetHex(UpgradeType.level, 3);
-        string Level4 = upgradeManager.GetHex(UpgradeType.level, 4);
-        string Level5 = upgradeManager.GetHex(UpgradeType.level, 5);
-        string Level6 = upgradeManager.GetHex(UpgradeType.level, 6);
-        string Level7 = upgradeManager.GetHex(UpgradeType.level, 7);
-        string Level8 = upgradeManager.GetHex(UpgradeType.level, 8);
-        string Level9 = upgradeManager.GetHex(UpgradeType.level, 9);
-
         // Each world owns ten keys: world 1, index 3 gives 13 (TrapDoor). Keys outside 0–19 change
         // only the ball value.
         var worldLevelNumber = GameManager.manager.player.persistentData.CurrentWorld * 10;
@@ -296,11 +284,11 @@ public class LevelUpgradeManager : MonoBehaviour {
 
     private void Upgrade_ConveyorBelt(LevelController lc)
     {
-        var childTransforms = lc.obstacles.GetComponentsInChildren<ConveyorBeltController>();
-        foreach (var childTf in childTransforms)
+        var belts = lc.obstacles.GetComponentsInChildren<ConveyorBeltController>();
+        foreach (var belt in belts)
         {
             // Speed grows 2.5% per upgrade, compounding.
-            childTf.speed *= 1.025f;
+            belt.speed *= 1.025f;
         }
     }
 
@@ -344,7 +332,7 @@ public class LevelUpgradeManager : MonoBehaviour {
     {
         float GRAVITY_MULTIPLIER = 1.05f;
         float RESPAWN_MULTIPLIER = 0.95f;
-        float WEIGHT_MULTIPLIER = 1.05f;
+        float DELAY_MULTIPLIER = 1.05f;
 
         // Searches the whole stage, not just the obstacles. A stage without a boulder still gets
         // the switch change.
@@ -356,9 +344,9 @@ public class LevelUpgradeManager : MonoBehaviour {
         }
 
         var switches = lc.gameObject.GetComponentsInChildren<SwitchController >();
-        foreach (var switc in switches)
+        foreach (var switchController in switches)
         {
-            switc.doorDelay *= WEIGHT_MULTIPLIER;
+            switchController.doorDelay *= DELAY_MULTIPLIER;
         }
     }
 
@@ -393,13 +381,13 @@ public class LevelUpgradeManager : MonoBehaviour {
 
     private void Upgrade_MultiFunnel(LevelController lc)
     {
-        float SPEED_MULTIPLIER = 0.95f;
+        float TORQUE_MULTIPLIER = 0.95f;
 
         var hingeJoints = lc.obstacles.GetComponentsInChildren<HingeJoint2D>();
         foreach (var joint in hingeJoints)
         {
             JointMotor2D motor = joint.motor;
-            motor.maxMotorTorque *= SPEED_MULTIPLIER;
+            motor.maxMotorTorque *= TORQUE_MULTIPLIER;
             joint.motor = motor;
         }
     }
@@ -440,12 +428,12 @@ public class LevelUpgradeManager : MonoBehaviour {
     {
         
         print("UPGRADING PIE");
-        var childTransforms = lc.obstacles.GetComponentsInChildren<ClosedWheelController>();
-        foreach (var childTf in childTransforms)
+        var wheels = lc.obstacles.GetComponentsInChildren<ClosedWheelController>();
+        foreach (var wheel in wheels)
         {
             print("FOUND A CWC");
             // Each ClosedWheelController applies its own upgrade step.
-            childTf.Upgrade();
+            wheel.Upgrade();
         }
     }
 
