@@ -78,8 +78,7 @@ public class ThemeManager : MonoBehaviour
     /// </summary>
     public Sprite GetThemeFirstImageSprite(int index)
     {
-        var i = 0;
-        return themes[index].ballSprites[i];
+        return themes[index].ballSprites[0];
     }
 
     /// <summary>
@@ -87,8 +86,7 @@ public class ThemeManager : MonoBehaviour
     /// </summary>
     public Color GetThemeFirstImageColor(int index)
     {
-        var i = 0;
-        return themes[index].ballColors[i];
+        return themes[index].ballColors[0];
     }
 
     private void SetThemeOne(LocalizationManager localizationManager)
@@ -141,7 +139,6 @@ public class ThemeManager : MonoBehaviour
                                  2f, 9f, 2f, 2f, 10f);
         UpgradeManager.Instance().themeUpgrades.Add(upgrade);
         var spriteList = new List<Sprite>();
-        spriteList = new List<Sprite>();
         spriteList = AddToList(spriteList, sprites[0], _SpawnersCount);
         var ballColorList = new List<Color>();
         ballColorList.Add(colorManager.GetColor(ValidColor.neon_teal));
@@ -523,11 +520,11 @@ public class ThemeManager : MonoBehaviour
             // Levels with no spawner list are skipped and do not advance the counter.
             if (levels.Get(i).ballSpawners != null)
             {
-                foreach (var n in levels.Get(i).ballSpawners)
+                foreach (var ballSpawner in levels.Get(i).ballSpawners)
                 {
-                    n.color = themes[index].ballColors[numSpawners % themes[index].ballColors.Count];
-                    n.sprite = themes[index].ballSprites[numSpawners % themes[index].ballSprites.Count];
-                    n.splatterColor = themes[index].splatterColors[numSpawners % themes[index].splatterColors.Count];
+                    ballSpawner.color = themes[index].ballColors[numSpawners % themes[index].ballColors.Count];
+                    ballSpawner.sprite = themes[index].ballSprites[numSpawners % themes[index].ballSprites.Count];
+                    ballSpawner.splatterColor = themes[index].splatterColors[numSpawners % themes[index].splatterColors.Count];
                     numSpawners = numSpawners + 1;
                 }
             }
@@ -559,10 +556,10 @@ public class ThemeManager : MonoBehaviour
         // the ninth level gets backgroundColors[0] again. Inactive LevelControllers are not found
         // and keep their colours.
         var levelControllers = tf.GetComponentsInChildren<LevelController>();
-        foreach (var n in levelControllers)
+        foreach (var levelController in levelControllers)
         {
-            n.SetBackgroundColor(themes[index].backgroundColors[i % themes[index].backgroundColors.Count]);
-            n.SetObstaclesColor(themes[index].obstacles);
+            levelController.SetBackgroundColor(themes[index].backgroundColors[i % themes[index].backgroundColors.Count]);
+            levelController.SetObstaclesColor(themes[index].obstacles);
             i++;
         }
 
