@@ -17,9 +17,7 @@ public class JSONLoader
             string jsonAsEncryptedString = File.ReadAllText(filePath);
             // The same EncryptDecrypt call reverses itself, so the stored text must come from
             // Save.
-            string jsonAsString = SimpleXOREncryption.EncryptorDecryptor.EncryptDecrypt(jsonAsEncryptedString);
- 
-            return jsonAsString;
+            return SimpleXOREncryption.EncryptorDecryptor.EncryptDecrypt(jsonAsEncryptedString);
         } else {
             Debug.LogError("Cannot load game data!");
             // A missing file returns null, which LoadData turns into an empty result.
@@ -35,8 +33,7 @@ public class JSONLoader
     }
 
     public string ToJson<T>(T data) {
-        string json = JsonConvert.SerializeObject(data);
-        return json;
+        return JsonConvert.SerializeObject(data);
     }
 
     public T LoadData<T>(string dataFilePath) {
@@ -44,8 +41,7 @@ public class JSONLoader
         if(file == null) {
             return default(T);
         }
-        T data = JsonConvert.DeserializeObject<T>(file);
-        return data;
+        return JsonConvert.DeserializeObject<T>(file);
     }
 
 }

@@ -120,9 +120,7 @@ public class Player
 
     string GetOldDataFilePath()
     {
-        string filePathFinal = _filePathBinary + _fileExtensionBinary;
-
-        return filePathFinal;
+        return _filePathBinary + _fileExtensionBinary;
     }
 
     string GetDataFilePathBinary()
@@ -142,47 +140,32 @@ public class Player
     }
     string GetDataFilePath()
     {
-        string filePathFinal;
         string underScore = "_";
-        filePathFinal = _filePathJson + underScore + persistentData.CurrentWorld + _fileExtensionJson;
-
-        return filePathFinal;
+        return _filePathJson + underScore + persistentData.CurrentWorld + _fileExtensionJson;
     }
 
     string GetDataFilePathBackup()
     {
-        string filePathFinal;
         string underScore = "_";
-        filePathFinal = _filePathJsonBackup + underScore + persistentData.CurrentWorld + _fileExtensionJson;
-
-        return filePathFinal;
+        return _filePathJsonBackup + underScore + persistentData.CurrentWorld + _fileExtensionJson;
     }
 
     string GetPersistentDataFilePathBinary()
     {
         string persistantDataString = "_persistentData";
-
-        string filePathFinal = _filePathBinary + persistantDataString + _fileExtensionBinary;
-
-        return filePathFinal;
+        return _filePathBinary + persistantDataString + _fileExtensionBinary;
     }
 
     string GetPersistentDataFilePath()
     {
         string persistantDataString = "_persistentData";
-
-        string filePathFinal = _filePathJson + persistantDataString + _fileExtensionJson;
-
-        return filePathFinal;
+        return _filePathJson + persistantDataString + _fileExtensionJson;
     }
 
     string GetPersistentDataFilePathBackup()
     {
         string persistantDataString = "_persistentData";
-
-        string filePathFinal = _filePathJsonBackup + persistantDataString + _fileExtensionJson;
-
-        return filePathFinal;
+        return _filePathJsonBackup + persistantDataString + _fileExtensionJson;
     }
 
     public void SaveData(string dataFilePath, string dataFilePathBackup, PersistentPlayerData dataToSave)
@@ -229,8 +212,8 @@ public class Player
     {
         using (FileStream binaryFile = File.Create(filePathBinary))
         {
-            BinaryFormatter binaryStream = new BinaryFormatter();
-            binaryStream.Serialize(binaryFile, binaryData);
+            BinaryFormatter binaryFormatter = new BinaryFormatter();
+            binaryFormatter.Serialize(binaryFile, binaryData);
         }
     }
 
@@ -289,10 +272,8 @@ public class Player
         {
             using (FileStream binaryFile = File.Open(dataFilePath, FileMode.Open))
             {
-                BinaryFormatter binaryStream = new BinaryFormatter();
-                T dataLoad = (T)binaryStream.Deserialize(binaryFile);
-
-                return dataLoad;
+                BinaryFormatter binaryFormatter = new BinaryFormatter();
+                return (T)binaryFormatter.Deserialize(binaryFile);
             }
         }
         catch (Exception e)
