@@ -43,9 +43,9 @@ public class ButtonController : MonoBehaviour, IPointerDownHandler, IPointerUpHa
 	{
 		if (_btn.interactable) {
 			_pointerDown = false; 
-			var scoreLabel = DOTween.Sequence ();
-			scoreLabel.Append(transform.DOScale (1.0f, 0.1f));
-			scoreLabel.Append(transform.DOPunchScale (new Vector3(0.05f, 0.05f, 0.05f), 0.5f, 3, 1f));
+			var releaseSequence = DOTween.Sequence ();
+			releaseSequence.Append(transform.DOScale (1.0f, 0.1f));
+			releaseSequence.Append(transform.DOPunchScale (new Vector3(0.05f, 0.05f, 0.05f), 0.5f, 3, 1f));
 		}
 	}
 

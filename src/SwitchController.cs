@@ -50,12 +50,12 @@ public class SwitchController : MonoBehaviour
         // own coroutine.
         yield return new WaitForSeconds(doorDelay);
 
-        var mtrR = leftDoor.motor;
-        mtrR.maxMotorTorque = 100000;
-        leftDoor.motor = mtrR;
-
-        var mtrL = rightDoor.motor;
+        var mtrL = leftDoor.motor;
         mtrL.maxMotorTorque = 100000;
-        rightDoor.motor = mtrL;
+        leftDoor.motor = mtrL;
+
+        var mtrR = rightDoor.motor;
+        mtrR.maxMotorTorque = 100000;
+        rightDoor.motor = mtrR;
     }
 }
