@@ -86,7 +86,7 @@ public class AdsPanelManager : UpgradeMenuPanelManager
 
             UpgradeButton newButton = SetButtonVars(button, i);
 
-            PowerupType type = MenusManager.Instance().gemsMenuManager.GetButtonIndex(i);
+            PowerupType type = MenusManager.Instance().gemsMenuManager.GetButtonType(i);
 
             CountdownTimer timer = newButton.bonus.gameObject.AddComponent<CountdownTimer>();
             timer.countdownText = newButton.bonus;

@@ -148,8 +148,8 @@ public class GemsMenuManager : MonoBehaviour
     /// </summary>
     public void HandleButtonClicked(int index)
     {
-        int GEM_INDEX = 100;
-        PowerupType powerUpType = GetButtonIndex(index);
+        int GEM_COST = 100;
+        PowerupType powerUpType = GetButtonType(index);
 
         if (powerUpType == PowerupType.ad)
         {
@@ -174,30 +174,30 @@ public class GemsMenuManager : MonoBehaviour
             switch (powerUpType)
             {
                 case PowerupType.income:
-                    amount = GEM_INDEX;
+                    amount = GEM_COST;
                     break;
 
                 case PowerupType.speed_spawners:
-                    amount = GEM_INDEX;
+                    amount = GEM_COST;
                     break;
 
                 case PowerupType.gravity:
-                    amount = GEM_INDEX;
+                    amount = GEM_COST;
                     break;
 
                 case PowerupType.chance_destroy:
-                    amount = GEM_INDEX;
+                    amount = GEM_COST;
                     break;
 
                 default:
-                    amount = GEM_INDEX;
+                    amount = GEM_COST;
                     break;
             }
             PowerupManager.Instance().TryToPurchase(powerUpType, amount);
         }
     }
 
-    public PowerupType GetButtonIndex(int index)
+    public PowerupType GetButtonType(int index)
     {
         List<PowerupType> buttonOrder = GetButtonOrder();
         return index < buttonOrder.Count ? buttonOrder[index] : PowerupType.unknown;
