@@ -400,8 +400,7 @@ public class GameManager : MonoBehaviour
         SetLoadingText("Loading: Localizatons");
         if (localizationManager != null)
         {
-            string path = "Localizations";
-            localizationManager.LoadLocalizedText(path);
+            localizationManager.LoadLocalizedText("Localizations");
         }
 
         SetLoadingText("Loading: Intro");

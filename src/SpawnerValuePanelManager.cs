@@ -66,8 +66,7 @@ public class SpawnerValuePanelManager:UpgradeMenuPanelManager{
 		buttonToUpdate.title.text = GameManager.manager.currencyConverter.ReturnNumber(revenue);
 		buttonToUpdate.rank.text = localizationManager.GetLocalizedValue("rank") + " " + rank.ToString();
 		buttonToUpdate.bonus_1.text = GameManager.manager.currencyConverter.ReturnNumber(revenueDiff );
-        string label = string.Empty;
-		buttonToUpdate.cost_1.text = label + GameManager.manager.currencyConverter.ReturnNumber(upgradableObject.GetUpgradeCost());
+		buttonToUpdate.cost_1.text = GameManager.manager.currencyConverter.ReturnNumber(upgradableObject.GetUpgradeCost());
 	}
 	private float Round(float num){
 		// Rounds to three decimals, e.g. 1.23456 becomes 1.235 and 0.0004 becomes 0.
@@ -78,8 +77,7 @@ public class SpawnerValuePanelManager:UpgradeMenuPanelManager{
 		float valueDiff = upgradableObject.GetWorthFloatDecreasingDiff();
 		buttonToUpdate.curr_value_1.text = Round(value).ToString() + "s";
 		buttonToUpdate.bonus_2.text = Round(valueDiff).ToString() + "s";
-        string label = string.Empty;
-		buttonToUpdate.cost_2.text = label + GameManager.manager.currencyConverter.ReturnNumber(upgradableObject.GetUpgradeCost());
+		buttonToUpdate.cost_2.text = GameManager.manager.currencyConverter.ReturnNumber(upgradableObject.GetUpgradeCost());
 	}
 	protected override void UpdateButtonOnClick(UpgradableObject upgradableObject, UpgradeButton buttonToUpdate){
 		// Rows are refreshed many times, so old listeners are cleared first; otherwise handlers

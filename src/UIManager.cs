@@ -178,18 +178,16 @@ public class UIManager : MonoBehaviour
         Debug.Log("[UIM] RotateButton");
         Vector3 startAngle = button.transform.eulerAngles;
         float i = 0f;
-        float rotationRate = speed; // high = faster
 
         while (i <= degrees)
         {
             Vector3 currentAngle = new Vector3(0, 0, Mathf.LerpAngle(startAngle.z + i, startAngle.z + degrees, Time.deltaTime));
             button.transform.eulerAngles = currentAngle;
-            i += rotationRate;
+            i += speed;
             yield return new WaitForFixedUpdate();
         }
 
-        Vector3 currentAngle2 = new Vector3(0, 0, startAngle.z + degrees);
-        button.transform.eulerAngles = currentAngle2;
+        button.transform.eulerAngles = new Vector3(0, 0, startAngle.z + degrees);
         yield return null;
     }
 
