@@ -46,11 +46,11 @@ public class MenusManager : MonoBehaviour {
    }
 
    /// <summary>
-   /// The caseInt value selects which menus to close. Case 0 closes main, prestige and gems. Each
-   /// of cases 1 to 3 closes two of them. Any other value does nothing.
+   /// The menuToKeep value selects which menus to close. Case 0 closes main, prestige and gems.
+   /// Each of cases 1 to 3 closes two of them. Any other value does nothing.
    /// </summary>
-   public void ClearMenus(int caseInt) {
-      switch (caseInt) {
+   public void ClearMenus(int menuToKeep) {
+      switch (menuToKeep) {
          case 0:
             mainMenu.ShowMenuPanel(false);
             prestigeManager.ShowPanel(false);

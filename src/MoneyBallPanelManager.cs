@@ -12,7 +12,7 @@ public class MoneyBallPanelManager : MonoBehaviour{
 	public GameObject closeButton;
 	public GameObject watchButton;
 
-	Tweener _mainMenuPunchAnimation;
+	Tweener _menuPunchAnimation;
 
 	private bool isActive;
 
@@ -192,14 +192,14 @@ public class MoneyBallPanelManager : MonoBehaviour{
 
             // A new punch starts only once the previous one has finished, so the scale offsets
             // never stack.
-            if (_mainMenuPunchAnimation == null || !_mainMenuPunchAnimation.active)
-                _mainMenuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1f);
+            if (_menuPunchAnimation == null || !_menuPunchAnimation.active)
+                _menuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1f);
 
             yield return null;
         }
         else {
-            if (_mainMenuPunchAnimation == null || !_mainMenuPunchAnimation.active)
-                _mainMenuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1f);
+            if (_menuPunchAnimation == null || !_menuPunchAnimation.active)
+                _menuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1f);
 
             // Waits for most of the 0.25 s punch before hiding the panel.
             yield return new WaitForSeconds(0.2f);

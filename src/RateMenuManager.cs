@@ -12,7 +12,7 @@ public class RateMenuManager : MonoBehaviour
 {
     public GameObject menuPanel;
     public GameObject closeButton;
-    private Tweener _mainMenuPunchAnimation = null;
+    private Tweener _menuPunchAnimation = null;
     private bool isActive = false;
 
     private Button[] _buttons;
@@ -130,9 +130,9 @@ public class RateMenuManager : MonoBehaviour
         {
             menuPanel.SetActive(active);
 
-            if (_mainMenuPunchAnimation == null || !_mainMenuPunchAnimation.active)
+            if (_menuPunchAnimation == null || !_menuPunchAnimation.active)
             {
-                _mainMenuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1);
+                _menuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1);
             }
 
             yield return null;
@@ -140,9 +140,9 @@ public class RateMenuManager : MonoBehaviour
         else
         {
             // close transition.
-            if (_mainMenuPunchAnimation == null || !_mainMenuPunchAnimation.active)
+            if (_menuPunchAnimation == null || !_menuPunchAnimation.active)
             {
-                _mainMenuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1);
+                _menuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(0.03f, 0.03f, 0.03f), 0.25f, 5, 1);
             }
             // WaitForSeconds uses scaled time, so a zero timeScale while paused would delay
             // hiding.

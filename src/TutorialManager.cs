@@ -324,7 +324,7 @@ public class TutorialManager : MonoBehaviour
 
     IEnumerator Tutorial1()
     {
-        float tutorialLength = 4.00f;
+        float pollInterval = 4.00f;
         Vector3 highlightPosition = new Vector3(-6f, 12f, 0f);
         Vector3 highlightScale = new Vector3(3f,3f, 1.00f);
         // The highlight stays hidden here; only the hand points at the board.
@@ -343,7 +343,7 @@ public class TutorialManager : MonoBehaviour
         // tapped more than 8 times.
         while (condition)
         {
-            yield return new WaitForSeconds(tutorialLength);
+            yield return new WaitForSeconds(pollInterval);
 
             if (currencyLifetime > 10 || taps > 8)
             {
@@ -358,7 +358,7 @@ public class TutorialManager : MonoBehaviour
 
     IEnumerator Tutorial2()
     {
-        float tutorialLength = 0.25f;
+        float pollInterval = 0.25f;
         Vector3 targetPosition = GameManager.manager.uiManager.menuButton.GetComponent<RectTransform>().position;
         Vector3 highlightPosition = targetPosition;
         Vector3 highlightScale = new Vector3(3, 3, 1);
@@ -376,7 +376,7 @@ public class TutorialManager : MonoBehaviour
 
         while (!hitMenuButton)
         {
-            yield return new WaitForSeconds(tutorialLength);
+            yield return new WaitForSeconds(pollInterval);
         }
         Debug.Log("[Tutorial Manager] Exiting Tutorial2");
         yield return new WaitForSeconds(0.5f);
@@ -386,7 +386,7 @@ public class TutorialManager : MonoBehaviour
 
     IEnumerator Tutorial3()
     {
-        float tutorialLength = 0.25f;
+        float pollInterval = 0.25f;
         Vector3 highlightPosition = new Vector3(2.50f, 7.00f, 0.00f);
         Vector3 highlightScale = new Vector3(1.50f, 1.50f, 1.00f);
         HandlePanelHighlight(highlightPosition, highlightScale, false);  
@@ -402,7 +402,7 @@ public class TutorialManager : MonoBehaviour
         // stuck.
         while (!upgradedSpawner && taps < 4)
         {
-            yield return new WaitForSeconds(tutorialLength);
+            yield return new WaitForSeconds(pollInterval);
         }
         Debug.Log("[Tutorial Manager] Exiting Tutorial3");
         yield return new WaitForSeconds(5.00f);
@@ -412,7 +412,7 @@ public class TutorialManager : MonoBehaviour
 
     IEnumerator Tutorial4()
     {
-        float tutorialLength = 0.5f;
+        float pollInterval = 0.5f;
         Vector3 targetPosition = GameManager.manager.uiManager.powerupButton.GetComponent<RectTransform>().position;
         Vector3 highlightPosition = targetPosition;
         Vector3 highlightScale = new Vector3(2, 2, 1);
@@ -430,7 +430,7 @@ public class TutorialManager : MonoBehaviour
         // Ends on a power-up press or after 4 taps, as a fallback.
         while (!hitPowerupButton && taps < 4)
         {
-            yield return new WaitForSeconds(tutorialLength);
+            yield return new WaitForSeconds(pollInterval);
         }
         Debug.Log("[Tutorial Manager] Exiting Tutorial3");
         yield return new WaitForSeconds(0.5f);
@@ -440,7 +440,7 @@ public class TutorialManager : MonoBehaviour
 
     IEnumerator Tutorial5()
     {
-        float tutorialLength = 0.25f;
+        float pollInterval = 0.25f;
         Vector3 targetPosition = GameManager.manager.uiManager.prestigeMenuButton.GetComponent<RectTransform>().position;
         Vector3 highlightPosition = targetPosition;
         Vector3 highlightScale = new Vector3(2, 2, 1);
@@ -456,7 +456,7 @@ public class TutorialManager : MonoBehaviour
         // Tutorial5.
         while (!hitPrestigeMenu)
         {
-            yield return new WaitForSeconds(tutorialLength);
+            yield return new WaitForSeconds(pollInterval);
         }
         Debug.Log("[Tutorial Manager] Exiting Tutorial5");
         yield return new WaitForSeconds(0.5f);
@@ -466,7 +466,7 @@ public class TutorialManager : MonoBehaviour
 
     IEnumerator Tutorial6()
     {
-        float tutorialLength = 0.25f;
+        float pollInterval = 0.25f;
         Vector3 targetPosition = GameManager.manager.uiManager.prestigeButton.GetComponent<RectTransform>().position;
         Vector3 highlightPosition = targetPosition;
         // The highlight is not shown in this stage, so these values go unused.
@@ -482,7 +482,7 @@ public class TutorialManager : MonoBehaviour
         // Ends on the prestige button or after 10 taps.
         while (!hitPrestigeButton && taps < 10)
         {
-            yield return new WaitForSeconds(tutorialLength);
+            yield return new WaitForSeconds(pollInterval);
         }
         Debug.Log("[Tutorial Manager] Exiting Tutorial6");
         yield return new WaitForSeconds(0.5f);

@@ -20,7 +20,7 @@ public class WorldPanelManager : MonoBehaviour {
 
 	private bool isActive;
 
-	private DG.Tweening.Tweener _mainMenuPunchAnimation;
+	private DG.Tweening.Tweener _menuPunchAnimation;
     private List<GameObject> _worlds;
 
 	private float _BUTTONXSCALE = 1.2f;
@@ -143,14 +143,14 @@ public class WorldPanelManager : MonoBehaviour {
 
             menuPanel.SetActive(active);
             // A punch that is still running is not restarted, so punches never overlap.
-            if(_mainMenuPunchAnimation == null || !_mainMenuPunchAnimation.active)
-                _mainMenuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(.03f, .03f, .03f), .25f, 5, 1);
+            if(_menuPunchAnimation == null || !_menuPunchAnimation.active)
+                _menuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(.03f, .03f, .03f), .25f, 5, 1);
 
             yield return null;
         } else {
 
-            if(_mainMenuPunchAnimation == null || !_mainMenuPunchAnimation.active)
-                _mainMenuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(.03f, .03f, .03f), .25f, 5, 1);
+            if(_menuPunchAnimation == null || !_menuPunchAnimation.active)
+                _menuPunchAnimation = menuPanel.transform.DOPunchScale(new Vector3(.03f, .03f, .03f), .25f, 5, 1);
 
             // Waits 0.2 s of the 0.25 s punch before hiding the panel.
             yield return new WaitForSeconds (0.2f);
