@@ -46,9 +46,9 @@ public class SettingsManager {
     /// Missing keys read as false, as does any setting that GetString maps to the empty string.
     /// </summary>
     public bool GetState(Settings setting) {
-        string val = GetString(setting);
-        if(_settings.ContainsKey(val)) {
-            return _settings[val];
+        string key = GetString(setting);
+        if(_settings.ContainsKey(key)) {
+            return _settings[key];
         }
         else {
             return false;
