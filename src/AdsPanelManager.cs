@@ -25,8 +25,7 @@ public class AdsPanelManager : UpgradeMenuPanelManager
 
     public override int GetTotalButtons()
     {
-        List<PowerupType> list = MenusManager.Instance().gemsMenuManager.GetButtonOrder();
-        return list.Count;
+        return MenusManager.Instance().gemsMenuManager.GetButtonOrder().Count;
     }
 
     /// <summary>
@@ -82,7 +81,7 @@ public class AdsPanelManager : UpgradeMenuPanelManager
 
         for (int i = 0; i < count; i++)
         {
-            GameObject button = (GameObject)Instantiate(buttonPanelPrefab, contentPanel.transform);
+            GameObject button = Instantiate(buttonPanelPrefab, contentPanel.transform);
 
             UpgradeButton newButton = SetButtonVars(button, i);
 

@@ -80,8 +80,8 @@ public class ConsentMenuManager : MonoBehaviour {
       "PL", "PT", "RO", "SK", "SI",
       "ES", "SE", "GB"
     };
-    foreach (string myString in locales) {
-      if (myLocale == myString) {
+    foreach (string locale in locales) {
+      if (myLocale == locale) {
         needed = true;
         break;
       }

@@ -80,9 +80,9 @@ public class LocalizationManager : MonoBehaviour
         // method because localizations is still null.
         GetSystemLocale();
         localizations = new Dictionary<Locale, Dictionary<string, string>>();
-        foreach (Locale localeIndex in localeList)
+        foreach (Locale locale in localeList)
         {
-            localizations[localeIndex] = new Dictionary<string, string>();
+            localizations[locale] = new Dictionary<string, string>();
         }
 
         TextAsset file = Resources.Load(fileName) as TextAsset;

@@ -90,13 +90,13 @@ public class ScrollController : MonoBehaviour
     public void HandleScrollWheel()
     {
         // The mouseScroll input handles MacOS inertia
-        float zoomSpeed = Input.GetAxis("Mouse ScrollWheel");
-        if (zoomSpeed != 0)
+        float scroll = Input.GetAxis("Mouse ScrollWheel");
+        if (scroll != 0)
         {
             scrollPosition = gameObject.transform.position;
             // Each wheel unit moves 20 world units; there is no velocity here, only a direct move
             // followed by a spring back if past an edge.
-            scrollPosition += (Vector3.down * zoomSpeed) * 20;
+            scrollPosition += (Vector3.down * scroll) * 20;
             UpdateScrollPosition();
             SpringToEdge();
             cameraController.UpdateCameraColor();

@@ -40,8 +40,8 @@ public class UserInput : MonoBehaviour
             // This distance is in world units after ScreenToWorldPoint, so it depends on the
             // camera size, not on pixels.
             float distanceUntilSignificant = 2;
-            Vector2 firstPoint = Camera.main.ScreenToWorldPoint(currPosition);
-            if (Vector3.Distance(firstInput, firstPoint) > distanceUntilSignificant)
+            Vector2 currPoint = Camera.main.ScreenToWorldPoint(currPosition);
+            if (Vector3.Distance(firstInput, currPoint) > distanceUntilSignificant)
             {
                 isSignificantTouch = true;
             }
