@@ -23,37 +23,37 @@ public class AnalyticsManager : MonoBehaviour
 
     public void SpawnerUpgraded(int index, int rank, bool unlocked)
     {
-        string eventName = "spawner";
+        string upgradeName = "spawner";
         FBEvent fbEvent = unlocked ? FBEvent.spawner_unlocked : FBEvent.spawner_upgraded;
-        HandleFBEvent(eventName, fbEvent, unlocked, index, rank);
+        HandleFBEvent(upgradeName, fbEvent, unlocked, index, rank);
     }
 
     public void LevelUpgraded(int index, int rank, bool unlocked)
     {
-        string eventName = "level";
+        string upgradeName = "level";
         FBEvent fbEvent = unlocked ? FBEvent.level_unlocked : FBEvent.level_upgraded;
-        HandleFBEvent(eventName, fbEvent, unlocked, index, rank);
+        HandleFBEvent(upgradeName, fbEvent, unlocked, index, rank);
     }
 
     public void IncomeUpgraded(int index, int rank, bool unlocked)
     {
-        string eventName = "income";
+        string upgradeName = "income";
         FBEvent fbEvent = unlocked ? FBEvent.income_unlocked : FBEvent.income_upgraded;
-        HandleFBEvent(eventName, fbEvent, unlocked, index, rank);
+        HandleFBEvent(upgradeName, fbEvent, unlocked, index, rank);
     }
 
     public void ThemeUpgraded(int index, int rank, bool unlocked)
     {
-        string eventName = "theme";
+        string upgradeName = "theme";
         FBEvent fbEvent = unlocked ? FBEvent.theme_unlocked : FBEvent.theme_upgraded;
-        HandleFBEvent(eventName, fbEvent, unlocked, index, rank);
+        HandleFBEvent(upgradeName, fbEvent, unlocked, index, rank);
     }
 
     public void TapUpgraded(int index, int rank, bool unlocked)
     {
-        string eventName = "tap";
+        string upgradeName = "tap";
         FBEvent fbEvent = unlocked ? FBEvent.tap_unlocked : FBEvent.tap_upgraded;
-        HandleFBEvent(eventName, fbEvent, unlocked, index, rank);
+        HandleFBEvent(upgradeName, fbEvent, unlocked, index, rank);
     }
 
     private void HandleFBEvent(string upgradeName, FBEvent fbEvent, bool unlocked, int index, int rank)
