@@ -104,7 +104,7 @@ public class BallController : MonoBehaviour
             {
                 StartCoroutine(AnimateDeath());
                 MoneyBallPanelManager.Instance().ShowMenuPanel(true);
-                MoneyBallPanelManager.Instance().UpdateReward(worth * (double)levelMult);
+                MoneyBallPanelManager.Instance().UpdateReward(worth * levelMult);
                 StartCoroutine(DelayedDestroyAndAward(destroyDelayTime, 0));
             }
             else
@@ -199,8 +199,8 @@ public class BallController : MonoBehaviour
     {
         if (TryToKill())
         {
-            float levelMult = 1;
-            StartCoroutine(DelayedDestroy(levelMult));
+            float destroyDelayTime = 1;
+            StartCoroutine(DelayedDestroy(destroyDelayTime));
         }
     }
 
@@ -223,8 +223,8 @@ public class BallController : MonoBehaviour
     {
         if (collision.CompareTag("IntroText") && TryToKill())
         {
-            float levelMult = 1;
-            StartCoroutine(DelayedDestroy(levelMult));
+            float destroyDelayTime = 1;
+            StartCoroutine(DelayedDestroy(destroyDelayTime));
         }
 
         if (collision.CompareTag("EndOfLevel"))
@@ -258,11 +258,11 @@ public class BallController : MonoBehaviour
     /// </summary>
     private void AwardCurrency(float levelMult)
     {
-        Vector3 localPosition = transform.position;
+        Vector3 position = transform.position;
         double valueToAdd = worth * levelMult;
         if (valueToAdd > 0.0d)
         {
-            GameManager.manager.AddCurrency(valueToAdd, localPosition);
+            GameManager.manager.AddCurrency(valueToAdd, position);
         }
     }
 

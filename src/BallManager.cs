@@ -242,16 +242,16 @@ public class BallManager : MonoBehaviour
     /// Adds a force of up to 1 on each axis, always toward positive x and y, so balls spawned at
     /// the same point get different pushes.
     /// </summary>
-    void AddRandomRotation(GameObject obj)
+    void AddRandomForce(GameObject obj)
     {
-        Vector2 rotation = new Vector2(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f));
-        obj.GetComponent<Rigidbody2D>().AddForce(rotation);
+        Vector2 force = new Vector2(Random.Range(0.0f, 1.0f), Random.Range(0.0f, 1.0f));
+        obj.GetComponent<Rigidbody2D>().AddForce(force);
     }
 
     GameObject InstantiateBall(Vector3 pos)
     {
         GameObject ball = GetInactiveBallOrSpawn(pos);
-        AddRandomRotation(ball);
+        AddRandomForce(ball);
         return ball;
     }
 

@@ -131,8 +131,7 @@ public class BallSpawnerController : MonoBehaviour
         ballSpawnerTimer.countdownCircle.color = color;
         UpdateColor();
         // Set poweredup color
-        Color colorToSet = _splatterColor;
-        poweredup.GetComponent<Image>().color = colorToSet;
+        poweredup.GetComponent<Image>().color = _splatterColor;
     }
 
     public void SetSprite(Sprite newSprite)
@@ -280,10 +279,10 @@ public class BallSpawnerController : MonoBehaviour
     /// </summary>
     double GetWorth()
     {
-        int minWorth = 10;
+        int fallbackWorth = 10;
         double worth = ballWorth;
         if (worth < double.Epsilon)
-            worth = (double)minWorth;
+            worth = fallbackWorth;
 
         return worth;
     }

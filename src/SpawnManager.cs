@@ -136,7 +136,7 @@ public class SpawnManager : MonoBehaviour
         // gathered before this coroutine ran, and boosts that arrive later.
         speed -= slowRate;
         
-        while (speed < 1.0) {
+        while (speed < defaultSpeed) {
             speed = Mathf.Max(maxSlow, speed + slowRate - speedToAdd);
             
             if (speedToAdd > 0) {
