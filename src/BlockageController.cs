@@ -81,10 +81,9 @@ public class BlockageController : MonoBehaviour {
 	}
 	private bool CanGrow(Vector3 pos, float radius) { 
 
-		float visual_radius = radius;
 		Vector2 centerPos = new Vector2(pos.x, pos.y);
 
-		Collider2D[] overlaps = Physics2D.OverlapCircleAll(centerPos, visual_radius, 1 << LayerMask.NameToLayer("ObstacleLayer"));
+		Collider2D[] overlaps = Physics2D.OverlapCircleAll(centerPos, radius, 1 << LayerMask.NameToLayer("ObstacleLayer"));
 
 		// The result includes this obstacle's own collider, so more than one hit means a
 		// neighbour.

@@ -184,9 +184,8 @@ public class CameraController : MonoBehaviour
 	{
 	}
 
-	private void MoveCameraToPos(Vector3 targetPos, float delay) {
-		// The parameter named delay is the tween duration.
-		cam.transform.DOMove(targetPos, delay);
+	private void MoveCameraToPos(Vector3 targetPos, float duration) {
+		cam.transform.DOMove(targetPos, duration);
 	}
 
 	private void MoveCamera(float distance)
@@ -209,10 +208,10 @@ public class CameraController : MonoBehaviour
 
 	private void SetCameraBounds()
 	{
-		float xToYOrthographic = cam.transform.position.y;
+		float cameraY = cam.transform.position.y;
 
 		// Bounds are the camera centre ± the orthographic size.
-		_aboveCamera = xToYOrthographic + cam.orthographicSize;
-		_belowCamera = xToYOrthographic - cam.orthographicSize;
+		_aboveCamera = cameraY + cam.orthographicSize;
+		_belowCamera = cameraY - cam.orthographicSize;
 	}
 }

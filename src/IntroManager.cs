@@ -147,9 +147,9 @@ public class IntroManager : MonoBehaviour {
 		foreach (Transform child in introObstaclesParent) {
 			// Each child of the title trigger gets a random local y between 2 and 4, so the
 			// letters sit at uneven heights.
-			float scale = Random.Range(2f, 4f);
+			float localY = Random.Range(2f, 4f);
 			Vector3 prevLocalPosition = child.localPosition;
-			child.localPosition = new Vector3(prevLocalPosition.x, scale, prevLocalPosition.z);
+			child.localPosition = new Vector3(prevLocalPosition.x, localY, prevLocalPosition.z);
 
 			BoxCollider2D boxCollider = child.GetComponent<BoxCollider2D>();
 			// Enables each collider so that falling balls hit the title.

@@ -293,10 +293,10 @@ public class LevelManager : MonoBehaviour {
         Debug.Log("[LM] HandleOldLevel");
         print("Nextlvltospawn: " + nextLevelToSpawn);
         var obj = UpgradeManager.Instance().levelUpgrades.Get(nextLevelToSpawn).upgradableObject;
-        var count = obj.rank;
-        Debug.Log("[LM] Level: "+nextLevelToSpawn+", Rank: " + count);
+        var rank = obj.rank;
+        Debug.Log("[LM] Level: "+nextLevelToSpawn+", Rank: " + rank);
 
-        if (count > 0)
+        if (rank > 0)
         {
             SetLevelActive(lastSpawnedLevel, true);
             maxActiveLevel++;

@@ -51,16 +51,14 @@ public class TapManager : MonoBehaviour
 
     float GetTapSize()
     {
-        float tapSize = UpgradeManager.Instance().tapUpgrades.Get(UpgradeType.tapSize)
+        return UpgradeManager.Instance().tapUpgrades.Get(UpgradeType.tapSize)
             .upgradableObject.GetWorthFloat();
-        return tapSize;
     }
 
     float GetTapDuration()
     {
-        float tapDuration = UpgradeManager.Instance().tapUpgrades.Get(UpgradeType.tapDuration)
+        return UpgradeManager.Instance().tapUpgrades.Get(UpgradeType.tapDuration)
             .upgradableObject.GetWorthFloat();
-        return tapDuration;
     }
 
     void Animate(Vector2 worldPoint)
@@ -99,9 +97,9 @@ public class TapManager : MonoBehaviour
         tap.GetComponent<TapController>().Setup(position, size, duration);
     }
 
-    void FindGameObject()
+    void HandleTapArea()
     {
-        Vector2 worldPoint = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector2 worldPoint = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 
         // Only tapSize rank gates the area; tapDuration is read whatever its rank.
         if (UpgradeManager.Instance().tapUpgrades.Get(UpgradeType.tapSize).upgradableObject.rank > 0)
@@ -137,7 +135,7 @@ public class TapManager : MonoBehaviour
     {
         // The area effect comes first, then spawning. Taps are counted only while the tutorial is
         // active.
-        FindGameObject();
+        HandleTapArea();
         HandleSpawning();
 
         if (gameManager.tutorialManager.IsActive())
