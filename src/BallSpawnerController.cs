@@ -69,7 +69,7 @@ public class BallSpawnerController : MonoBehaviour
             countOfBalls = 1;
             worthMult = 2;
             color = Color.magenta;
-            splatterColor = Color.magenta; ;
+            splatterColor = Color.magenta;
             totalWorth = GetBallWorth() * worthMult;
         }
         else if (Random.Range(0.0f, 1.0f) <= _moneyBallRate)

@@ -69,7 +69,7 @@ public class BlockageController : MonoBehaviour {
 			Grow();
 			// Growth is rescheduled only after a successful step, so once blocked, the obstacle
 			// never grows again.
-			StartCoroutine(ContinuousGrowth(time));;
+			StartCoroutine(ContinuousGrowth(time));
 
 		} 
 
